@@ -26,7 +26,7 @@ public static class ClipListInfo
 		path = path.Replace(".mp4", ".jpg");
 		if (!File.Exists(path))
 		{
-			path = Path.GetDirectoryName(Application.ExecutablePath) + "\\card-thumbnail.png";
+			path = Path.GetDirectoryName(Application.ExecutablePath) + Path.DirectorySeparatorChar + "card-thumbnail.png";
 		}
 		Image bitmap = Image.FromFile(path);
 		for (int i = 0; i < ClipName.Count; i++)

@@ -51,9 +51,9 @@ namespace Screener
                 lock (_logLocks[logType])
                 {
                     string logPath = CreateLogFolder("logs");
-                    logPath = logPath + "\\" + ReplaceInvalidFilenameChars(logType, '_') + ".log";
+                    logPath = logPath + Path.DirectorySeparatorChar + ReplaceInvalidFilenameChars(logType, '_') + ".log";
                     logPath = CreateLogFile(logPath);
-                    StreamWriter logFile = new StreamWriter(Application.StartupPath + "\\" + logPath, true);
+                    StreamWriter logFile = new StreamWriter(Application.StartupPath + Path.DirectorySeparatorChar + logPath, true);
 
                     logFile.WriteLine(logString);
                     logFile.Close();
