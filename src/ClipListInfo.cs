@@ -71,6 +71,11 @@ public static class ClipListInfo
 		{
 			return;
 		}
+		int num = Find(OldName);
+		if (num != -1)
+		{
+			ClipName[num] = NewName;
+		}
 	}
 
 	public static int Find(string CName)
