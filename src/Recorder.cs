@@ -2176,7 +2176,7 @@ namespace Screener
             {
                 Thread.Sleep(250);
                 Misc.gParent.WaitNotGettingClips();
-                Misc.RenameClipWork(Misc.gStorageRoot + @"\" + fName, RenameClipName);
+                Misc.RenameClipWork(Misc.gStorageRoot + Path.DirectorySeparatorChar + fName, RenameClipName);
                 RenameClipName = "";
             }
             Cursor = Cursors.Default;
@@ -2246,20 +2246,20 @@ namespace Screener
             {
                 if (Misc.ChanNameInFront == false)
                 {
-                    recFilename = Misc.gStorageRoot + @"\" + Misc.gFiles.DateTime4FileName(MyChan) + "_" + Misc.gChanName[MyChan];
+                    recFilename = Misc.gStorageRoot + Path.DirectorySeparatorChar + Misc.gFiles.DateTime4FileName(MyChan) + "_" + Misc.gChanName[MyChan];
                 }
                 else
                 {
-                    recFilename = Misc.gStorageRoot + @"\" + Misc.gChanName[MyChan] + "_" + Misc.gFiles.DateTime4FileName(MyChan);
+                    recFilename = Misc.gStorageRoot + Path.DirectorySeparatorChar + Misc.gChanName[MyChan] + "_" + Misc.gFiles.DateTime4FileName(MyChan);
                 }
                 recFilename += ".mp4";
             }
 
             Misc.gCurrentFileName[MyChan] = Path.GetFileName(recFilename);
 
-            // The native muxer gets the path as ASCII bytes through a pinned array. The pin is
-            // held only until mux_tool_create returns.
-            var pinnedArray = GCHandle.Alloc(Encoding.ASCII.GetBytes(recFilename), GCHandleType.Pinned);
+            // The native muxer gets the path as NUL-terminated ASCII bytes through a pinned array.
+            // The pin is held only until mux_tool_create returns.
+            var pinnedArray = GCHandle.Alloc(Encoding.ASCII.GetBytes(recFilename + "\0"), GCHandleType.Pinned);
             IntPtr pointer = pinnedArray.AddrOfPinnedObject();
 
             // The frame rate is passed as a fraction over 100, e.g. 25 fps becomes 2500/100.
