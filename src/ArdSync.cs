@@ -117,7 +117,7 @@ public static class ArdSync
 				text = Marshal.PtrToStringUni(zero);
 			}
 			// Expects eleven characters, as in "00:00:00:00".
-			if (string.IsNullOrEmpty(text) || text.Length != 11 || !(Strings.Mid(text, 3, 1) != ":"))
+			if (string.IsNullOrEmpty(text) || text.Length != 11 || Strings.Mid(text, 3, 1) != ":")
 			{
 				continue;
 			}

@@ -519,6 +519,7 @@ namespace Screener
             Rename.TabIndex = 107;
             Rename.Text = "Rename";
             Rename.UseVisualStyleBackColor = true;
+            Rename.Click += RenameClick;
             Rename.Paint += ButtonPaint;
             Rename.MouseDown += ButtonMouseDown;
             Rename.MouseEnter += ButtonMouseEnter;

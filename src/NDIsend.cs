@@ -279,7 +279,7 @@ namespace Screener
                         }
                     }
 
-                    if (metaData.Contains("<RefreshDir></RefresthDir>"))
+                    if (metaData.Contains("<RefreshDir></RefreshDir>"))
                     {
                         Misc.gParent.Invoke((MethodInvoker)delegate
                         {

@@ -552,6 +552,8 @@ namespace Screener
                 else if (ret == _BMDDisplayMode.bmdModeHD1080p2997.ToString()) mode = _BMDDisplayMode.bmdModeHD1080p2997;
                 else if (ret == _BMDDisplayMode.bmdModeHD1080p25.ToString()) mode = _BMDDisplayMode.bmdModeHD1080p25;
                 else if (ret == _BMDDisplayMode.bmdModeHD1080p2398.ToString()) mode = _BMDDisplayMode.bmdModeHD1080p2398;
+                else if (ret == _BMDDisplayMode.bmdModeHD1080p5994.ToString()) mode = _BMDDisplayMode.bmdModeHD1080p5994;
+                else if (ret == _BMDDisplayMode.bmdModeHD1080p50.ToString()) mode = _BMDDisplayMode.bmdModeHD1080p50;
                 else return _BMDDisplayMode.bmdModeHD1080i5994;
             }
             catch
@@ -572,6 +574,8 @@ namespace Screener
                 else if (test == _BMDDisplayMode.bmdModeHD1080p2997.ToString()) mode = _BMDDisplayMode.bmdModeHD1080p2997;
                 else if (test == _BMDDisplayMode.bmdModeHD1080p25.ToString()) mode = _BMDDisplayMode.bmdModeHD1080p25;
                 else if (test == _BMDDisplayMode.bmdModeHD1080p2398.ToString()) mode = _BMDDisplayMode.bmdModeHD1080p2398;
+                else if (test == _BMDDisplayMode.bmdModeHD1080p5994.ToString()) mode = _BMDDisplayMode.bmdModeHD1080p5994;
+                else if (test == _BMDDisplayMode.bmdModeHD1080p50.ToString()) mode = _BMDDisplayMode.bmdModeHD1080p50;
                 else return _BMDDisplayMode.bmdModeHD1080i5994;
             }
             catch
