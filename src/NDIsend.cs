@@ -371,6 +371,7 @@ namespace Screener
                     if (!string.IsNullOrEmpty(Response))
                     {
                         Misc.gStorageRoot = Response;
+                        Misc.FixStorageRoot();
                         Misc.gParent.RefreshClipList();
                         for (int i = 0; i < Misc.gMaxChans; i++)
                         {

@@ -796,6 +796,7 @@ namespace Screener
             Misc.gWaterMarkTextPos[1] = this.TextPos2.SelectedIndex;
 
             Misc.gStorageRoot = this.ClipStoragePath.Text;
+            Misc.FixStorageRoot();
 
             Misc.gKeyType = 0;
             if (this.Overlay.Checked)
