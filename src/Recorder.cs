@@ -2809,9 +2809,14 @@ namespace Screener
 
                             if (gSdlSurface == IntPtr.Zero)
                             {
+                                // The panel shows its own copy: the ring slot is disposed when it
+                                // is reused, also while the panel is not updated (Setup open).
+                                Bitmap shown = new Bitmap(bmp);
                                 RecordPanel.BeginInvoke((MethodInvoker)(() =>
                                 {
-                                    this.RecordPanel.BackgroundImage = bmp;
+                                    Image old = this.RecordPanel.BackgroundImage;
+                                    this.RecordPanel.BackgroundImage = shown;
+                                    old?.Dispose();
                                 }));
                             }
                             else
