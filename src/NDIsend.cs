@@ -377,7 +377,7 @@ namespace Screener
                         {
                             if (Misc.gParent.Rec[i] != null)
                             {
-                                Misc.gParent.Rec[i].NdiSender.UpdateStorage4Remote(); ;
+                                Misc.gParent.Rec[i].NdiSender?.UpdateStorage4Remote(); ;
                             }
                         }
                     }
