@@ -2816,7 +2816,11 @@ namespace Screener
                                 {
                                     Image old = this.RecordPanel.BackgroundImage;
                                     this.RecordPanel.BackgroundImage = shown;
-                                    old?.Dispose();
+                                    // SetDemo shows the demo bitmap itself, which DoOverLay still keys.
+                                    if (old != WaterMarkBitMap)
+                                    {
+                                        old?.Dispose();
+                                    }
                                 }));
                             }
                             else
