@@ -39,12 +39,6 @@ namespace Screener
         private volatile bool GettingClips;
         private readonly object LockGetClips = new object();
 
-        /// <summary>
-        /// ClipListSort's index, cached on the UI thread for scans that run on a worker while the
-        /// UI thread waits.
-        /// </summary>
-        private volatile int SortIndex;
-
         private ReSize rs;
 
         #region Init
@@ -70,7 +64,6 @@ namespace Screener
             }
             Settings.GetSettings(ClipListSort);
             Settings.GetActSceneTake();
-            SortIndex = ClipListSort.SelectedIndex;
             SetFieldLabels();
             // Wired only now, so loading the saved index does not refill or save.
             ClipListSort.SelectedIndexChanged += ClipListSortSelectedIndexChanged;
@@ -280,7 +273,8 @@ namespace Screener
 
         /// <summary>
         /// Rebuilds and sorts ClipList, hidden clips included. It may run on a worker while the UI
-        /// thread waits for it, so it never marshals onto the UI thread.
+        /// thread waits for it, so it never marshals onto the UI thread. SortList only reads
+        /// ClipListSort.SelectedIndex, a plain field in Mono's ComboBox, so a worker may call it.
         /// </summary>
         public void GetDaClips()
         {
@@ -292,39 +286,13 @@ namespace Screener
                     ClipList.ClearAll();
                     Misc.gFiles.FillFilesNew(Misc.gStorageRoot, "*.mp4");
                     Misc.gFiles.FillFilesNew(Misc.gStorageRoot, "*.mp4.hidden");
-                    if (InvokeRequired)
-                    {
-                        SortCached();
-                    }
-                    else
-                    {
-                        ClipList.SortList();
-                    }
+                    ClipList.SortList();
                 }
                 finally
                 {
                     GettingClips = false;
                 }
             }
-        }
-
-        /// <summary>
-        /// The same orders as ClipList.SortList, taken from the cached index, because SortList
-        /// reads the combo box and that belongs to the UI thread.
-        /// </summary>
-        private void SortCached()
-        {
-            int idx = Math.Max(SortIndex, 0);
-            Comparison<ClipType> cmp = (a, b) => a.ClipName.CompareTo(b.ClipName);
-            if (idx / 2 == 1)
-            {
-                cmp = (a, b) => a.FileCreationTime.CompareTo(b.FileCreationTime);
-            }
-            else if (idx / 2 == 2)
-            {
-                cmp = (a, b) => a.Clr.CompareTo(b.Clr);
-            }
-            ClipList.Clips.Sort((idx & 1) == 1 ? (a, b) => cmp(b, a) : cmp);
         }
 
         /// <summary>
@@ -366,7 +334,6 @@ namespace Screener
 
         private void ClipListSortSelectedIndexChanged(object sender, EventArgs e)
         {
-            SortIndex = ClipListSort.SelectedIndex;
             ClipList.SortList();
             Misc.FillClipDG(ClipListDG, false);
             SaveSettingsTask(false);
