@@ -705,6 +705,13 @@ namespace Screener
                     }
                 }
             }
+            // Names are compared ignoring case, so "Rec 1" and "rec 1" are rejected. An empty name
+            // is never compared. Checked before any global is written, so a refused Ok changes
+            // nothing.
+            if (this.ChanName1.Text.Length > 0 && this.ChanName2.Text.Length > 0 && Operators.CompareString(Strings.LCase(this.ChanName1.Text), Strings.LCase(this.ChanName2.Text), false) == 0) { 
+                MessageBox.Show("Channels Must Have Unique Names!", Misc.gProgramName, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                return;
+            }
             // Each call returns early for a non-DeckLink channel, so NDI channels keep their
             // stored mode.
             this.SetBmdResolution(0, this.BMDDisplayMode1.Text);
@@ -822,12 +829,6 @@ namespace Screener
             Misc.gFieldText[1] = this.FieldText2.Text;
             Misc.gFieldText[2] = this.FieldText3.Text;
 
-            // Names are compared ignoring case, so "Rec 1" and "rec 1" are rejected. An empty name
-            // is never compared.
-            if (this.ChanName1.Text.Length > 0 && this.ChanName2.Text.Length > 0 && Operators.CompareString(Strings.LCase(this.ChanName1.Text), Strings.LCase(this.ChanName2.Text), false) == 0) { 
-                MessageBox.Show("Channels Must Have Unique Names!", Misc.gProgramName, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
-                return;
-            }
             Misc.gChanName[0] = this.ChanName1.Text;
             Misc.gChanName[1] = this.ChanName2.Text;
 
