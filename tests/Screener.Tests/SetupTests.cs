@@ -1,0 +1,119 @@
+using System;
+using System.IO;
+using System.Windows.Forms;
+using Xunit;
+
+namespace Screener.Tests
+{
+    [Collection("App")]
+    public class SetupTests
+    {
+        /// <summary>Opens Setup with the main window's Setup button; the dialog is modal, so the click is queued.</summary>
+        private static Setup OpenFromMainWindow()
+        {
+            App.Start().BeginInvoke((Action)(() => SetupUi.Call(App.Form, "SetupClick")));
+            Assert.True(App.WaitFor(() => App.Ui(() => App.Form.setup != null && App.Form.setup.Visible)));
+            return App.Form.setup;
+        }
+
+        [Fact]
+        public void OkAppliesTheEditsToTheMainWindowAndSavesThem()
+        {
+            using (new SettingsSnapshot())
+            {
+                string other = Path.Combine(App.Storage, "other");
+                Directory.CreateDirectory(other);
+                File.WriteAllBytes(Path.Combine(other, "Elsewhere.mp4"), new byte[16]);
+                Setup s = OpenFromMainWindow();
+                App.Ui(() =>
+                {
+                    SetupUi.Get<TextBox>(s, "ChanName1").Text = "Cam A";
+                    SetupUi.Get<TextBox>(s, "FieldText3").Text = "Shot";
+                    SetupUi.Get<TextBox>(s, "ClipStoragePath").Text = other;
+                    SetupUi.Get<Button>(s, "Ok").PerformClick();
+                });
+                // Applying restarts channels, which pumps messages: wait for the whole of it.
+                Assert.True(App.WaitFor(() => App.Ui(() => App.Form.ClipListDG.Rows.Count == 1)));
+                App.Ui(() =>
+                {
+                    Assert.Equal(other + Path.DirectorySeparatorChar, Misc.gStorageRoot);
+                    Assert.Equal("Elsewhere.mp4", Misc.GetClipNameFromDG(App.Form.ClipListDG, 0));
+                    Assert.Equal(" Cam A ", App.Form.Rec[0].Controls.Find("RecGroup", true)[0].Text);
+                    Assert.Equal("Shot", App.Form.Controls["FieldLabel3"].Text);
+                    Assert.False(Misc.gHoldThreads);
+                });
+                string xml = File.ReadAllText("Screener.xml");
+                Assert.Contains("<ChanName0>Cam A</ChanName0>", xml);
+                Assert.Contains("<StoragePath>" + other + Path.DirectorySeparatorChar + "</StoragePath>", xml);
+            }
+        }
+
+        [Fact]
+        public void CancelPutsBackTheLiveValues()
+        {
+            using (new SettingsSnapshot())
+            {
+                int opacity = Misc.gWatermarkOpacity[0];
+                string xml = File.ReadAllText("Screener.xml");
+                Setup s = OpenFromMainWindow();
+                App.Ui(() =>
+                {
+                    // The opacity slider writes its global while it moves.
+                    SetupUi.Get<TrackBar>(s, "WMOpacity").Value = 20;
+                    SetupUi.Call(s, "WMOpacityScroll");
+                    Assert.Equal(20, Misc.gWatermarkOpacity[0]);
+                    SetupUi.Get<TextBox>(s, "ChanName1").Text = "Cam Z";
+                    SetupUi.Get<Button>(s, "Cancel").PerformClick();
+                });
+                Assert.True(App.WaitFor(() => App.Form.setup == null));
+                Assert.Equal(opacity, Misc.gWatermarkOpacity[0]);
+                Assert.Equal("Rec 1", Misc.gChanName[0]);
+                Assert.False(Misc.gHoldThreads);
+                Assert.Equal(xml, File.ReadAllText("Screener.xml"));
+            }
+        }
+
+        /// <summary>
+        /// Each refusal shows a message, keeps the dialog open and changes nothing, also the valid
+        /// edits made beside the bad one.
+        /// </summary>
+        [Theory]
+        [InlineData("WaterMark", "missing.jpg in storage")]
+        [InlineData("WaterMark", "logo.jpg")]
+        [InlineData("ClipStoragePath", "below a file")]
+        [InlineData("ChanName2", "rec 1")]
+        public void OkRefusesBadInput(string field, string value)
+        {
+            using (new SettingsSnapshot())
+            {
+                string root = Misc.gStorageRoot;
+                bool template = Misc.gTemplateNaming;
+                string blocker = Path.Combine(App.Storage, "blocker.txt");
+                File.WriteAllText(blocker, "");
+                value = value.Replace("missing.jpg in storage", Path.Combine(App.Storage, "missing.jpg"))
+                    .Replace("below a file", Path.Combine(blocker, "clips"));
+                Setup s = App.Ui(() =>
+                {
+                    Setup d = SetupUi.Open();
+                    SetupUi.Get<CheckBox>(d, "TemplateNaming").Checked = !template;
+                    SetupUi.Get<TextBox>(d, "ClipStoragePath").Text = Path.Combine(App.Storage, "valid");
+                    SetupUi.Get<TextBox>(d, field).Text = value;
+                    return d;
+                });
+                try
+                {
+                    Assert.True(SetupUi.OkRefused(s));
+                    Assert.False(s.IsDisposed);
+                    Assert.Equal(root, Misc.gStorageRoot);
+                    Assert.Equal(template, Misc.gTemplateNaming);
+                    Assert.Equal("Rec 2", Misc.gChanName[1]);
+                }
+                finally
+                {
+                    App.Ui(() => s.Dispose());
+                    File.Delete(blocker);
+                }
+            }
+        }
+    }
+}
