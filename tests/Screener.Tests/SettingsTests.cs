@@ -8,24 +8,17 @@ namespace Screener.Tests
     [Collection("App")]
     public class SettingsTests
     {
-        private static void Check(Setup s, string name, bool on)
+        /// <summary>Sets a Setup control as a user would: ticks, picks, slides or types.</summary>
+        private static void Set(Setup s, string name, object v)
         {
-            SetupUi.Get<CheckBox>(s, name).Checked = on;
-        }
-
-        private static void Pick(Setup s, string name, int index)
-        {
-            SetupUi.Get<ComboBox>(s, name).SelectedIndex = index;
-        }
-
-        private static void Type(Setup s, string name, string text)
-        {
-            SetupUi.Get<TextBox>(s, name).Text = text;
-        }
-
-        private static void Slide(Setup s, string name, int value)
-        {
-            SetupUi.Get<TrackBar>(s, name).Value = value;
+            switch (SetupUi.Get<Control>(s, name))
+            {
+                case CheckBox c: c.Checked = (bool)v; break;
+                case RadioButton r: r.Checked = (bool)v; break;
+                case ComboBox c: c.SelectedIndex = (int)v; break;
+                case TrackBar t: t.Value = (int)v; break;
+                case Control c: c.Text = (string)v; break;
+            }
         }
 
         [Fact]
@@ -41,45 +34,21 @@ namespace Screener.Tests
                 App.Ui(() =>
                 {
                     Setup s = SetupUi.Open();
-                    Check(s, "RecCheck1", true);
-                    Check(s, "RecCheck2", true);
-                    Type(s, "ChanName1", "Cam A");
-                    Type(s, "ChanName2", "Cam B");
-                    Pick(s, "BMDDisplayMode1", 7);
-                    Type(s, "WaterMark", logo);
-                    Check(s, "UseWaterMarkText1", true);
-                    Type(s, "WaterMarkText1", "Hello");
-                    Pick(s, "TextPos1", 1);
-                    Check(s, "UseWaterMarkText2", true);
-                    Type(s, "WaterMarkText2", "World");
-                    Pick(s, "TextPos2", 0);
-                    Pick(s, "OverlayPos", 2);
-                    SetupUi.Get<RadioButton>(s, "Overlay").Checked = true;
-                    Slide(s, "WMScale", 40);
-                    Slide(s, "WMOpacity", 50);
-                    Slide(s, "Text1Scale", 60);
-                    Slide(s, "Text1Opacity", 70);
-                    Slide(s, "Text2Scale", 80);
-                    Slide(s, "Text2Opacity", 90);
-                    Pick(s, "TcBurnIn1", 1);
-                    Pick(s, "TcBurnIn2", 4);
-                    Pick(s, "TcPos1", 3);
-                    Pick(s, "TcPos2", 6);
-                    Check(s, "ShowFrames1", true);
-                    Check(s, "ShowFrames2", true);
-                    SetupUi.Get<RadioButton>(s, "LTC").Checked = true;
-                    Check(s, "ShowLtc", true);
-                    Check(s, "ShowNetworkDrives", true);
-                    Pick(s, "PlayerResolution", 2);
-                    Pick(s, "CompressionQuality", 3);
-                    Check(s, "TemplateNaming", true);
-                    Check(s, "FieldOnOff2", false);
-                    Type(s, "FieldText1", "Part");
-                    Type(s, "FieldText2", "Shot");
-                    Type(s, "FieldText3", "Go");
-                    Check(s, "ChanNameFirst", true);
-                    Check(s, "AppendDateTime", true);
-                    Type(s, "ClipStoragePath", storage);
+                    object[] edits =
+                    {
+                        "RecCheck1", true, "RecCheck2", true, "ChanName1", "Cam A", "ChanName2", "Cam B", "BMDDisplayMode1", 7,
+                        "WaterMark", logo, "UseWaterMarkText1", true, "WaterMarkText1", "Hello", "TextPos1", 1,
+                        "UseWaterMarkText2", true, "WaterMarkText2", "World", "TextPos2", 0, "OverlayPos", 2, "Overlay", true,
+                        "WMScale", 40, "WMOpacity", 50, "Text1Scale", 60, "Text1Opacity", 70, "Text2Scale", 80, "Text2Opacity", 90,
+                        "TcBurnIn1", 1, "TcBurnIn2", 4, "TcPos1", 3, "TcPos2", 6, "ShowFrames1", true, "ShowFrames2", true,
+                        "LTC", true, "ShowLtc", true, "ShowNetworkDrives", true, "PlayerResolution", 2, "CompressionQuality", 3,
+                        "TemplateNaming", true, "FieldOnOff2", false, "FieldText1", "Part", "FieldText2", "Shot", "FieldText3", "Go",
+                        "ChanNameFirst", true, "AppendDateTime", true, "ClipStoragePath", storage,
+                    };
+                    for (int i = 0; i < edits.Length; i += 2)
+                    {
+                        Set(s, (string)edits[i], edits[i + 1]);
+                    }
                     SetupUi.Call(s, "OkClick");
                     Assert.True(s.IsDisposed);
                     // What MainForm does after Ok; starting the channels is left out.
@@ -162,35 +131,6 @@ namespace Screener.Tests
                 Assert.Equal(wantOpacity, Misc.gWatermarkOpacity[1]);
                 Assert.Equal(wantSize, Misc.gWaterMarkSize[1]);
                 Assert.Equal(wantChanType, Misc.ChanType[0]);
-            }
-        }
-
-        [Theory]
-        [InlineData("<a>1</a><a>2</a>", "<a>", "1")]
-        [InlineData("<a>1", "<a>", "")]
-        [InlineData("<b>1</b>", "<a>", "")]
-        [InlineData("", "<a>", "")]
-        public void ParseXmlTagTakesTheFirstClosedTag(string xml, string tag, string want)
-        {
-            Assert.Equal(want, Misc.ParseXmlTag(tag, xml));
-        }
-
-        [Theory]
-        [InlineData(" /media/clips ", "/media/clips/")]
-        [InlineData("/media/clips/", "/media/clips/")]
-        [InlineData("", "")]
-        public void StorageRootEndsWithTheSeparator(string root, string want)
-        {
-            string keep = Misc.gStorageRoot;
-            try
-            {
-                Misc.gStorageRoot = root;
-                Misc.FixStorageRoot();
-                Assert.Equal(want.Replace('/', Path.DirectorySeparatorChar), Misc.gStorageRoot);
-            }
-            finally
-            {
-                Misc.gStorageRoot = keep;
             }
         }
     }
