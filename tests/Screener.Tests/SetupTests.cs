@@ -32,12 +32,12 @@ namespace Screener.Tests
                     SetupUi.Get<TextBox>(s, "ClipStoragePath").Text = other;
                     SetupUi.Get<Button>(s, "Ok").PerformClick();
                 });
-                // Applying restarts channels, which pumps messages: wait for the whole of it.
-                Assert.True(App.WaitFor(() => App.Ui(() => App.Form.ClipListDG.Rows.Count == 1)));
+                // Applying restarts channels, which pumps messages: wait until it has refilled the list.
+                Assert.True(App.WaitFor(() => App.Ui(() => Misc.GetClipNameFromDG(App.Form.ClipListDG, 0) == "Elsewhere.mp4")));
                 App.Ui(() =>
                 {
                     Assert.Equal(other + Path.DirectorySeparatorChar, Misc.gStorageRoot);
-                    Assert.Equal("Elsewhere.mp4", Misc.GetClipNameFromDG(App.Form.ClipListDG, 0));
+                    Assert.Equal(1, App.Form.ClipListDG.Rows.Count);
                     Assert.Equal(" Cam A ", App.Form.Rec[0].Controls.Find("RecGroup", true)[0].Text);
                     Assert.Equal("Shot", App.Form.Controls["FieldLabel3"].Text);
                     Assert.False(Misc.gHoldThreads);
