@@ -133,6 +133,9 @@ namespace Screener
             {
                 return;
             }
+            // Windows lists a folder by name, Linux in no fixed order; Clip Maintenance shows this
+            // scan unsorted after a rename.
+            Array.Sort(names, StringComparer.OrdinalIgnoreCase);
             foreach (string path in names)
             {
                 string name = Path.GetFileName(path);
