@@ -2723,6 +2723,12 @@ namespace Screener
                 {
                     if (_deckLinkInput == null)
                     {
+                        // A DeckLink channel whose input never opened still ends on ShutDown,
+                        // which waits for this thread.
+                        if (ShutMeDown)
+                        {
+                            break;
+                        }
                         continue;
                     }
                 }
