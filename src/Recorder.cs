@@ -2133,6 +2133,9 @@ namespace Screener
             PauseRecording.Invalidate();
             Misc.SetButtonImage("RecInactive", StopRec);
             Cursor = Cursors.WaitCursor;
+            // Taken while still recording: once gRecording is cleared the frame handlers reset
+            // CurDur to zero (FixCurTcCurDur), so reading it after the pause saved a zero duration.
+            string dur = CurDur;
             // Cleared first so the frame handlers stop writing. The three-frame pause lets writes
             // already in progress end before the streams close.
             Misc.gRecording[MyChan] = false;
@@ -2166,9 +2169,9 @@ namespace Screener
             string fName = Misc.gCurrentFileName[MyChan];
             Misc.gCurrentFileName[MyChan] = "";
             // Duration is saved only when CurDur is a full HH:MM:SS:FF value.
-            if (CurDur.Length == 11)
+            if (dur.Length == 11)
             {
-                Files.SaveClipInfo(Misc.gStorageRoot + fName, "", CurDur, "", 0, false, Progrsv, Misc.gChanRealFps[MyChan]);
+                Files.SaveClipInfo(Misc.gStorageRoot + fName, "", dur, "", 0, false, Progrsv, Misc.gChanRealFps[MyChan]);
             }
             // Waits until the main form is not fetching clips, so the file is not renamed during a
             // clip scan.
