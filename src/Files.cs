@@ -163,9 +163,19 @@ namespace Screener
             }
         }
 
+        // The last name given to each channel. A roll-over or split restarts the channel within
+        // the same second, and a repeated name would make the new clip overwrite the one just closed.
+        private readonly string[] lastDateTime = new string[Misc.gMaxChans];
+
         public string DateTime4FileName(int chan)
         {
-            return DateTime.Now.ToString("yyyy-MM-dd_HH-mm-ss", CultureInfo.InvariantCulture);
+            string s;
+            while ((s = DateTime.Now.ToString("yyyy-MM-dd_HH-mm-ss", CultureInfo.InvariantCulture)) == lastDateTime[chan])
+            {
+                System.Threading.Thread.Sleep(20);
+            }
+            lastDateTime[chan] = s;
+            return s;
         }
 
         /// <summary>
