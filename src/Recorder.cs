@@ -2161,7 +2161,9 @@ namespace Screener
             Misc.gCurStartTc[MyChan] = "";
             CmuxTool = IntPtr.Zero;
             DisposePicon();
-            Status.Text = "E/E";
+            // Posted, so it lands after a "Record" status that a frame posted (UpdateClipSize)
+            // before gRecording was cleared; set directly, that stale post overwrote it.
+            BeginInvoke((MethodInvoker)(() => { Status.Text = "E/E"; }));
             Status.ForeColor = Color.White;
             StartRecord.Visible = true;
             RecordPanel.Focus();
