@@ -1340,11 +1340,15 @@ namespace Screener
             // whatever the watermark settings are.
             if (Misc.DemoMode)
             {
-                if (WaterMarkBitMap != null)
+                // SetDemo replaces the bitmap under the same lock, so it is never disposed while keyed.
+                lock (this)
                 {
-                    BitmapData bmp = WaterMarkBitMap.LockBits(new Rectangle(0, 0, WaterMarkBitMap.Width, WaterMarkBitMap.Height), ImageLockMode.ReadOnly, WaterMarkBitMap.PixelFormat);
-                    TelnenixKeyerEx(MyChan, RgbPointer, OutPutWidth, OutPutHeight, bmp.Scan0, WaterMarkBitMap.Width, WaterMarkBitMap.Height, 0, wmOpacity, wmTextPos);
-                    WaterMarkBitMap.UnlockBits(bmp);
+                    if (WaterMarkBitMap != null)
+                    {
+                        BitmapData bmp = WaterMarkBitMap.LockBits(new Rectangle(0, 0, WaterMarkBitMap.Width, WaterMarkBitMap.Height), ImageLockMode.ReadOnly, WaterMarkBitMap.PixelFormat);
+                        TelnenixKeyerEx(MyChan, RgbPointer, OutPutWidth, OutPutHeight, bmp.Scan0, WaterMarkBitMap.Width, WaterMarkBitMap.Height, 0, wmOpacity, wmTextPos);
+                        WaterMarkBitMap.UnlockBits(bmp);
+                    }
                 }
                 return;
             }
