@@ -1118,6 +1118,7 @@ namespace Screener
                 CleanUpCurrentVidBmp();
                 VidBmp[BmpIndex] = Misc.MemPointer2Bitmap(RgbPointer, OutPutWidth, OutPutHeight);
             }
+            pinnedArray.Free();
 
             oldh = vidFrame.yres;
             oldw = vidFrame.xres;
