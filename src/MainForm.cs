@@ -305,8 +305,6 @@ namespace Screener
                 BeginInvoke((MethodInvoker)RefreshClipList);
                 return;
             }
-            // A remote NewStorageFolder sets the root as sent, without the trailing separator.
-            Misc.FixStorageRoot();
             string sel = SelectedClipName();
             GetDaClips();
             Misc.FillClipDG(ClipListDG, false);
@@ -410,7 +408,6 @@ namespace Screener
         /// </summary>
         private void ApplySettings(int restartBits)
         {
-            Misc.FixStorageRoot();
             for (int i = 0; i < Misc.gMaxChans; i++)
             {
                 if (Rec[i] == null)
