@@ -2246,7 +2246,7 @@ namespace Screener
             if (Misc.UseClipNamingTemplate())
             {
                 recFilename = Misc.gFiles.MakeNextClipNameFromTemplate(MyChan);
-                while (recFilename.Contains("("))
+                while (Path.GetFileName(recFilename).Contains("("))
                 {
                     Misc.gParent.IncrAutoNaming();
                     recFilename = Misc.gFiles.MakeNextClipNameFromTemplate(MyChan);

@@ -184,19 +184,38 @@ namespace Screener.Tests
             Assert.NotEqual(first, Misc.gFiles.DateTime4FileName(0));
         }
 
+        /// <summary>
+        /// A taken template name advances the counter; a "(" in the clip folder is no sign of a taken name.
+        /// </summary>
         [Fact]
         public void TemplateNamesUseTheCountersWhichAdvanceAfterATake()
         {
             using (new RecChannels(0))
             using (new Naming())
             {
-                App.Ui(() => App.Form.FieldUpDown3.Value = 3);
-                Take.Click(0, "StartRecord");
-                Assert.Equal("Act1_Scene1_Take3_Rec 1.mp4", Misc.gCurrentFileName[0]);
-                Thread.Sleep(1000);
-                Take.Click(0, "StopRec");
-                Assert.Equal(4, App.Ui(() => App.Form.FieldUpDown3.Value));
-                Assert.Equal("Act1_Scene1_Take3_Rec 1.mp4", Path.GetFileName(Take.Clips().Single()));
+                string root = Misc.gStorageRoot;
+                string dir = Path.Combine(App.Storage, "clips (new)") + Path.DirectorySeparatorChar;
+                if (Directory.Exists(dir))
+                {
+                    Directory.Delete(dir, true);
+                }
+                Directory.CreateDirectory(dir);
+                File.WriteAllBytes(dir + "Act1_Scene1_Take3_Rec 1.mp4", new byte[0]);
+                try
+                {
+                    Misc.gStorageRoot = dir;
+                    App.Ui(() => App.Form.FieldUpDown3.Value = 3);
+                    Take.Click(0, "StartRecord");
+                    Assert.Equal("Act1_Scene1_Take4_Rec 1.mp4", Misc.gCurrentFileName[0]);
+                    Thread.Sleep(1000);
+                    Take.Click(0, "StopRec");
+                    Assert.Equal(5, App.Ui(() => App.Form.FieldUpDown3.Value));
+                    Assert.Equal("h264 960x540 aac", Take.Probe(dir + "Act1_Scene1_Take4_Rec 1.mp4").Item1);
+                }
+                finally
+                {
+                    Misc.gStorageRoot = root;
+                }
             }
         }
     }

@@ -27,7 +27,8 @@ namespace Screener.Tests
                 Setup s = OpenFromMainWindow();
                 App.Ui(() =>
                 {
-                    SetupUi.Get<TextBox>(s, "ChanName1").Text = "Cam A";
+                    // The box takes out what a clip name cannot carry, "(" and ")" too.
+                    SetupUi.Get<TextBox>(s, "ChanName1").Text = "Cam (A)";
                     SetupUi.Get<TextBox>(s, "FieldText3").Text = "Shot";
                     SetupUi.Get<TextBox>(s, "ClipStoragePath").Text = other;
                     SetupUi.Get<Button>(s, "Ok").PerformClick();
