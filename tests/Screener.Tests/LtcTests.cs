@@ -54,5 +54,24 @@ namespace Screener.Tests
                 App.Ui(setup.Dispose);
             }
         }
+
+        /// <summary>An idle channel at 50 fps shows time-of-day timecode counted as 25 frames with ".", as TcMath reads it.</summary>
+        [Fact]
+        public void IdleChannelTimecodeAt50CountsAsTimecodeAt25()
+        {
+            App.Start();
+            int fps = Misc.gChanFps[1];
+            try
+            {
+                Misc.gChanFps[1] = 50;
+                Recorder rec = App.Form.Rec[1];
+                typeof(Recorder).GetMethod("FixCurTcCurDur", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(rec, null);
+                Assert.Matches(@"^\d\d:\d\d:\d\d\.([01]\d|2[0-4])$", rec.myLtc);
+            }
+            finally
+            {
+                Misc.gChanFps[1] = fps;
+            }
+        }
     }
 }
