@@ -110,18 +110,20 @@ namespace Screener.Tests
             Assert.Equal(new[] { "Best take.mp4" }, App.Ui(() => Names(App.Form.ClipListDG)));
         }
 
-        /// <summary>An empty answer, a name with a character files cannot have (after a warning) and the
-        /// name of another clip leave every file as it was.</summary>
+        /// <summary>An empty answer, a name with a character files cannot have and the name of another clip,
+        /// shown or hidden, leave every file as it was; all but the empty answer say why.</summary>
         [Theory]
         [InlineData("", false)]
         [InlineData("a:b", true)]
-        [InlineData("Other", false)]
+        [InlineData("Other", true)]
+        [InlineData("Gone", true)]
         public void RenameRefusesAnEmptyInvalidOrTakenName(string name, bool warned)
         {
             App.Start();
             App.ClearStorage();
             App.MakeClip("Mine");
             App.MakeClip("Other");
+            MakeHidden("Gone");
             App.Ui(() => App.Form.RefreshClipList());
             InClips(cm =>
             {
@@ -131,7 +133,7 @@ namespace Screener.Tests
                 Assert.True(box.Wait(10000));
                 Assert.Equal(new[] { "Mine.mp4", "Other.mp4" }, Names(Grid(cm, "ClipListDG")));
             });
-            Assert.Equal(6, Directory.GetFiles(App.Storage).Length);
+            Assert.Equal(9, Directory.GetFiles(App.Storage).Length);
             Assert.True(OnDisk("Mine", "") && OnDisk("Other", ""));
         }
 
