@@ -280,16 +280,11 @@ void *mux_tool_create(const CMuxToolConfig *c)
     if (!m)
         return NULL;
 
-    /* The name may come without a NUL: it ends at a control byte or after ".mp4" (not a folder's).
-       "file:" keeps ffmpeg from reading a protocol into it; the bytes are used as they are. */
+    /* "file:" keeps ffmpeg from reading a protocol into the name; the bytes are used as they are. */
     strcpy(m->path, "file:");
     size_t n = 5;
-    for (const char *p = c->pFilename; n < sizeof m->path - 1 && (unsigned char)*p >= 0x20; p++)
-    {
+    for (const char *p = c->pFilename; n < sizeof m->path - 1 && *p; p++)
         m->path[n++] = *p;
-        if (n >= 9 && memcmp(m->path + n - 4, ".mp4", 4) == 0 && p[1] != '/')
-            break;
-    }
     m->path[n] = 0;
     if (n == 5)
     {
