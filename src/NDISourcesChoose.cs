@@ -16,7 +16,6 @@ namespace Screener
         private ListBox SourceList;
         private Button Ok;
         private Button Cancel;
-        private Button RefreshList;
 
         public NDISourcesChoose(string currentSourceName)
         {
@@ -27,7 +26,7 @@ namespace Screener
 
         /// <summary>
         /// Lists the current sources by the same name NDISources.GetSourceIndex compares with, and
-        /// selects the one in use. Discovery can lag, hence the Refresh button.
+        /// selects the one in use.
         /// </summary>
         private void FillList()
         {
@@ -73,11 +72,6 @@ namespace Screener
             Close();
         }
 
-        private void RefreshClick(object sender, EventArgs e)
-        {
-            FillList();
-        }
-
         private Button MakeButton(string text, int x, EventHandler click)
         {
             Button b = new Button();
@@ -112,7 +106,6 @@ namespace Screener
             Controls.Add(SourceList);
 
             Ok = MakeButton("Ok", 12, OkClick);
-            RefreshList = MakeButton("Refresh", 145, RefreshClick);
             Cancel = MakeButton("Cancel", 278, CancelClick);
 
             AcceptButton = Ok;
