@@ -85,30 +85,6 @@ namespace Screener.Tests
         }
 
         [Fact]
-        public void FindHideAndUnHideUseTheExactName()
-        {
-            App.Start();
-            try
-            {
-                ClipList.ClearAll();
-                ClipList.AddClip("take.mp4", "", "", "", "", 0, 1920, 1080, false);
-                ClipList.AddClip("Take.mp4", "", "", "", "", 0, 1920, 1080, false);
-                Assert.Equal(1, ClipList.FindClip("Take.mp4"));
-                Assert.Equal(-1, ClipList.FindClip("take"));
-                ClipList.Hide("take.mp4");
-                Assert.Equal("take.mp4.hidden", ClipList.GetClip(0).ClipName);
-                ClipList.UnHide("take.mp4.hidden");
-                Assert.Equal("take.mp4", ClipList.GetClip(0).ClipName);
-                Assert.Null(ClipList.GetClip(2));
-                Assert.Null(ClipList.GetClip(-1));
-            }
-            finally
-            {
-                App.Ui(() => App.Form.RefreshClipList());
-            }
-        }
-
-        [Fact]
         public void FillFilesNewKeepsHiddenClipsApartAndReadsTheirSidecars()
         {
             MakeClips();

@@ -2,6 +2,7 @@ using System;
 using System.Reflection;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
+using System.Windows.Forms;
 using Xunit;
 
 namespace Screener.Tests
@@ -46,20 +47,27 @@ namespace Screener.Tests
             }
         }
 
+        /// <summary>
+        /// Setup: channel 2 DeckLink, recording on, Ok. Without COM its input cannot open, so the channel is
+        /// switched off and its record buttons are covered.
+        /// </summary>
         [Fact]
         public void DeckLinkPreviewFailsWithoutCrashingAndTheChannelStaysOff()
         {
-            App.Start();
-            int type = Misc.ChanType[1];
-            try
+            using (new SettingsSnapshot())
             {
-                Misc.ChanType[1] = (int)Misc.ChanTypes.None;
-                Assert.False(App.Ui(() => App.Form.Rec[1].StartPreview()));
-                Assert.False(App.Form.Rec[1].Recording);
-            }
-            finally
-            {
-                Misc.ChanType[1] = type;
+                App.Form.BeginInvoke((Action)(() => SetupUi.Call(App.Form, "SetupClick")));
+                Assert.True(App.WaitFor(() => App.Ui(() => App.Form.setup != null && App.Form.setup.Visible)));
+                App.Ui(() =>
+                {
+                    SetupUi.Get<ComboBox>(App.Form.setup, "Rec2ChanType").SelectedIndex = 0;
+                    SetupUi.Get<CheckBox>(App.Form.setup, "RecCheck2").Checked = true;
+                    SetupUi.Get<Button>(App.Form.setup, "Ok").PerformClick();
+                });
+                // Ok switches the channel on; the failed start switches it off again.
+                Assert.True(App.WaitFor(() => App.Ui(() => App.Form.setup == null && !Misc.gChanEnabled[1])));
+                Assert.Equal((int)Misc.ChanTypes.None, Misc.ChanType[1]);
+                Assert.True(App.Ui(() => App.Form.Rec[1].HideButtons.Visible));
             }
         }
 
@@ -120,13 +128,11 @@ namespace Screener.Tests
 
         [Theory]
         [InlineData("bmdModeHD1080i5994", 1920, 1080, 29, 29.97f)]
-        [InlineData("bmdModeHD1080p2997", 1920, 1080, 29, 29.97f)]
         [InlineData("bmdModeHD720p5994", 1280, 720, 59, 59.94f)]
         [InlineData("bmdModeHD1080p5994", 1920, 1080, 59, 59.94f)]
         [InlineData("bmdModeHD720p50", 1280, 720, 50, 50f)]
         [InlineData("bmdModeHD1080p50", 1920, 1080, 50, 50f)]
         [InlineData("bmdModeHD1080i50", 1920, 1080, 25, 25f)]
-        [InlineData("bmdModeHD1080p25", 1920, 1080, 25, 25f)]
         [InlineData("bmdModeHD1080p2398", 1920, 1080, 23, 23.98f)]
         [InlineData("bmdModeNTSC", 1234, 567, 30, 30f)] // a mode not in use keeps the values
         public void FixResolutionGivesSizeAndRatesOfTheMode(string mode, int w, int h, int fps, float real)

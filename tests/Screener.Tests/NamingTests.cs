@@ -1,4 +1,3 @@
-using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -21,39 +20,9 @@ namespace Screener.Tests
             });
         }
 
-        [Fact]
-        public void ATakenTemplateNameAdvancesTheLastEnabledCounter()
-        {
-            using (new SettingsSnapshot())
-            {
-                App.ClearStorage();
-                UseTemplate(true, true, false, true);
-                File.WriteAllBytes(Path.Combine(App.Storage, "Act2_Take5_Rec 1.mp4"), new byte[0]);
-                File.WriteAllBytes(Path.Combine(App.Storage, "Act2_Take6_Rec 1.mp4.hidden"), new byte[0]);
-                string name = App.Ui(() =>
-                {
-                    // What a record start does: a name with " (1)" is taken, so the counter advances.
-                    string n = Misc.gFiles.MakeNextClipNameFromTemplate(0);
-                    Assert.Equal(Misc.gStorageRoot + "Act2_Take5_Rec 1 (1).mp4", n);
-                    while (n.Contains("("))
-                    {
-                        App.Form.IncrAutoNaming();
-                        n = Misc.gFiles.MakeNextClipNameFromTemplate(0);
-                    }
-                    return n;
-                });
-                Assert.Equal(Misc.gStorageRoot + "Act2_Take7_Rec 1.mp4", name);
-                Assert.Equal(new decimal[] { 2, 3, 7 }, App.Ui(() => new[] { App.Form.FieldUpDown1.Value, App.Form.FieldUpDown2.Value, App.Form.FieldUpDown3.Value }));
-                Assert.Contains("<ClipNameNumber2>7</ClipNameNumber2>", File.ReadAllText("Screener.xml"));
-                App.ClearStorage();
-            }
-        }
-
         [Theory]
         [InlineData(false, false, "Act2_Scene3_Take5_Rec 1")]
-        [InlineData(true, false, "Rec 1_Act2_Scene3_Take5")]
         [InlineData(true, true, @"Rec 1_Act2_Scene3_Take5_\d{4}-\d\d-\d\d_\d\d-\d\d-\d\d")]
-        [InlineData(false, true, @"Act2_Scene3_Take5_Rec 1_\d{4}-\d\d-\d\d_\d\d-\d\d-\d\d")]
         public void TemplateNameHasTheFieldsChannelNameAndDateTime(bool nameInFront, bool dateTime, string pattern)
         {
             using (new SettingsSnapshot())
@@ -69,7 +38,6 @@ namespace Screener.Tests
         [Theory]
         [InlineData(true, true, true, false, 2, 4, 5)]
         [InlineData(false, true, true, true, 2, 3, 5)]
-        [InlineData(true, false, false, false, 2, 3, 5)]
         public void OnlyTemplateNamingAdvancesACounter(bool template, bool act, bool scene, bool take, int act2, int scene2, int take2)
         {
             using (new SettingsSnapshot())

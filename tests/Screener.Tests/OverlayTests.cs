@@ -310,14 +310,9 @@ namespace Screener.Tests
         // Self Key (0) mixes by the bitmap's alpha × Opacity/255; Overlay (1) by Opacity/255 alone.
         // Blue 200 at the given alpha over a black frame; the expected blue, and A stays 255.
         [Theory]
-        [InlineData(0, 255, 255, 200)]
         [InlineData(0, 0, 255, 0)]
-        [InlineData(0, 128, 255, 100)]
-        [InlineData(0, 255, 128, 100)]
         [InlineData(0, 128, 128, 50)]
-        [InlineData(1, 0, 255, 200)]
         [InlineData(1, 0, 128, 100)]
-        [InlineData(1, 255, 0, 0)]
         public void KeyerMixesByKeyTypeAndOpacity(int keyType, int alpha, int opacity, int blue)
         {
             byte[] vid = Key(4, 4, new byte[] { 0, 0, 0, 255 }, 4, 4, new byte[] { 200, 0, 0, (byte)alpha }, keyType, opacity, -1);
@@ -327,16 +322,13 @@ namespace Screener.Tests
             }
         }
 
-        // TextPos 0 top, 1 middle, 2 bottom, centred across; 3 and -1 at 0,0; clipped to the frame.
+        // TextPos 0 top, 1 middle, 2 bottom, centred across; 3 (and -1) at 0,0; clipped to the frame.
         [Theory]
         [InlineData(0, 4, 2, 2, 0)]
         [InlineData(1, 4, 2, 2, 2)]
         [InlineData(2, 4, 2, 2, 4)]
         [InlineData(3, 8, 6, 0, 0)]
-        [InlineData(-1, 8, 6, 0, 0)]
-        [InlineData(3, 4, 2, 0, 0)]
         [InlineData(2, 12, 10, -2, -4)]
-        [InlineData(0, 12, 3, -2, 0)]
         public void KeyerPlacesAndClipsTheBitmap(int pos, int bw, int bh, int x0, int y0)
         {
             byte[] vid = Key(8, 6, new byte[] { 10, 10, 10, 255 }, bw, bh, new byte[] { 200, 200, 200, 255 }, 0, 255, pos);

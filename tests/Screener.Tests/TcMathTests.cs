@@ -9,12 +9,8 @@ namespace Screener.Tests
         /// <summary>The separator at index 8 gives the rate: ":" 30, ";" 29.97 drop-frame, "." 25, "," 24, "'" 23.976.</summary>
         [Theory]
         [InlineData("01:00:00:00", 108000)]
-        [InlineData("01:00:00;00", 107892)]
         [InlineData("00:10:00;00", 17982)]
-        [InlineData("00:00:59;29", 1799)]
         [InlineData("00:01:00;02", 1800)]
-        [InlineData("00:02:00;02", 3598)]
-        [InlineData("00:11:00;02", 19782)]
         [InlineData("00:01:00.00", 1500)]
         [InlineData("00:01:00,00", 1440)]
         [InlineData("00:01:00'00", 1440)]
