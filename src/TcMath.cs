@@ -514,6 +514,10 @@ namespace Screener
 
 		public static string Fps2Sep(int fps)
 		{
+			// Rates above 30 are field rates and count at half, as in Frames2TcEx2: 50 as 25, 60 as 30.
+			if (fps > 30) {
+				fps /= 2;
+			}
 			switch (fps)
 			{
 				case 29:

@@ -54,6 +54,8 @@ namespace Screener.Tests
             Assert.Equal("10:00:00'00", TcMath.FixSep2("10:00:00:00", "'"));
             Assert.Equal("01:02:03;04", TcMath.CopyTcSep("01:02:03:04", "00:00:00;00"));
             Assert.Equal("00:00:02:00", TcMath.AddTcEx("00:00:01;00", "00:00:01.00", 30));
+            Assert.Equal("00:00:01.00", TcMath.AddTcEx("00:00:00:24", "00:00:00:01", 50));
+            Assert.Equal("00:01:00;02", TcMath.AddTcEx("00:00:59;29", "00:00:00:01", 59));
             // Rates above 30 count fields: 60 fields at 50 are 30 frames at 25.
             Assert.Equal("00:00:01.05", TcMath.Frames2TcEx2(60, 50, false));
             Assert.Equal("23:59:59:29", TcMath.Frames2TcEx(-1, ":"));
