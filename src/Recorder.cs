@@ -860,7 +860,8 @@ namespace Screener
                             }
                             videoFrame[vfCount] = myVidFrame;
                             // Alternates between 0 and 1 each frame. ProcNdiVid uses it to drop
-                            // every second frame of small high-rate sources.
+                            // every second frame of small high-rate sources, and to advance
+                            // timecode on every second frame above 30 fps.
                             SkipUpdateTc = SkipUpdateTc ^ 1;
                             // Waiting keeps vfCount and its slot fixed while ProcNdiVid reads
                             // videoFrame[vfCount]. It also lets oldw and oldh carry the last frame
@@ -1031,7 +1032,12 @@ namespace Screener
                 }
             }
             myLtc = Misc.LtcReaderTc;
-            FixCurTcCurDur();
+            // Above 30 fps every frame is still processed, but timecode and duration advance on
+            // every second frame only, as the DeckLink path does in Check2FixTcDur.
+            if (Misc.gChanFps[MyChan] <= 30 || SkipUpdateTc == 0)
+            {
+                FixCurTcCurDur();
+            }
             var pinnedArray = GCHandle.Alloc(RgbBytes, GCHandleType.Pinned);
             IntPtr RgbPointer = pinnedArray.AddrOfPinnedObject();
             try
