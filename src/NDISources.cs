@@ -60,7 +60,7 @@ namespace Screener
             {
                 NDIlib.find_destroy(_findInstancePtr);
             }
-           
+            _findInstancePtr = IntPtr.Zero;
         }
 
         // This only returns NDI Sources that were found on the network

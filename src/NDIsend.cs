@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using NewTek;
 using System.IO;
+using System.Text;
 using System.Web;
 using System.Web.Script.Serialization;
 
@@ -107,6 +108,13 @@ namespace Screener
             }
             this.Init = false;
             this.ShutMeDown = true;
+            // The metadata thread uses the sender until it sees ShutMeDown, so the sender is destroyed
+            // only after that thread has ended. DoEvents serves the thread's Invoke calls meanwhile.
+            while (hRecMetaData != null && hRecMetaData.IsAlive)
+            {
+                Thread.Sleep(10);
+                System.Windows.Forms.Application.DoEvents();
+            }
 
             if (this.sendInstancePtr != IntPtr.Zero)
             {
@@ -317,7 +325,7 @@ namespace Screener
                                 Response = Misc.Xml2Json(Response);
                                 Response = "<Settings>" + Response + "</Settings>";
                                 pData = Misc.StringToUtf8(Response);
-                                metaDataFrame.length = Response.Length + 1;
+                                metaDataFrame.length = Encoding.UTF8.GetByteCount(Response) + 1;
                                 metaDataFrame.p_data = pData;
                                 metaDataFrame.timecode = NDIlib.send_timecode_synthesize;
                                 NDIlib.send_send_metadata(sendInstancePtr, ref metaDataFrame);
@@ -358,7 +366,7 @@ namespace Screener
                             Response = "<StoragePath>" + Misc.gStorageRoot + "</StoragePath>";
                             Response = Response + "<UserName>" + System.Environment.UserName + "</UserName>";
                             pData = Misc.StringToUtf8(Response);
-                            metaDataFrame.length = Response.Length + 1;
+                            metaDataFrame.length = Encoding.UTF8.GetByteCount(Response) + 1;
                             metaDataFrame.p_data = pData;
                             metaDataFrame.timecode = NDIlib.send_timecode_synthesize;
                             NDIlib.send_send_metadata(sendInstancePtr, ref metaDataFrame);
@@ -368,7 +376,8 @@ namespace Screener
                     }
 
                     Response = Misc.ParseXmlTag("<NewStorageFolder>", metaData);
-                    if (!string.IsNullOrEmpty(Response))
+                    // A remote client may only move the clips to a folder inside the storage folder.
+                    if (!string.IsNullOrEmpty(Response) && IsInsideFolder(Misc.gStorageRoot, Response))
                     {
                         Misc.gStorageRoot = Response;
                         Misc.FixStorageRoot();
@@ -423,7 +432,7 @@ namespace Screener
             catch { }
             string xml = "<StoragePath>" + Misc.gStorageRoot + "</StoragePath>";
             IntPtr pData = Misc.StringToUtf8(xml);
-            metaDataFrame.length = xml.Length + 1;
+            metaDataFrame.length = Encoding.UTF8.GetByteCount(xml) + 1;
             metaDataFrame.p_data = pData;
             metaDataFrame.timecode = NDIlib.send_timecode_synthesize;
             NDIlib.send_send_metadata(sendInstancePtr, ref metaDataFrame);

@@ -414,11 +414,11 @@ namespace Screener
             }
             if (string.Compare(Misc.gChanName[0], Misc.gChanName[1], true) == 0)
             {
-                if (string.Compare(OldName0, Misc.gChanName[0]) == 0)
+                if (string.Compare(OldName1, Misc.gChanName[1]) != 0)
                 {
                     Misc.gChanName[1] = OldName1;
                 }
-                if (string.Compare(OldName1, Misc.gChanName[1]) == 0)
+                if (string.Compare(OldName0, Misc.gChanName[0]) != 0)
                 {
                     Misc.gChanName[0] = OldName0;
                 }
@@ -479,10 +479,10 @@ namespace Screener
             }
 
             if (SetStringVariable("<NDISource0>", ref Misc.gNDISourceName[0], msg))
-                if (Misc.ChanType[0] == 1) { RestartNdi = 1; change = true; }
+                if (Misc.ChanType[0] == 1) { RestartNdi = Misc.SetBit(RestartNdi, 0); change = true; }
 
             if (SetStringVariable("<NDISource1>", ref Misc.gNDISourceName[1], msg))
-                if (Misc.ChanType[1] == 1) { RestartNdi = 2; change = true; }
+                if (Misc.ChanType[1] == 1) { RestartNdi = Misc.SetBit(RestartNdi, 1); change = true; }
 
             if (ReStartDeckLink) { RestartNdi = 0; change = true; }
 

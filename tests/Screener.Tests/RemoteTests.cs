@@ -1,5 +1,6 @@
 using System.Drawing;
 using System.IO;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -133,6 +134,35 @@ namespace Screener.Tests
         }
 
         [Fact]
+        public void SetupChangeOfBothSourcesRestartsBothChannels()
+        {
+            using (new SettingsSnapshot())
+            using (var ch0 = new NdiChannel(0))
+            using (var ch1 = new NdiChannel(1))
+            {
+                NDISend sender0 = ch0.Rec.NdiSender, sender1 = ch1.Rec.NdiSender;
+                Ndi.Remote(Misc.gChanName[0], "<Setup><NDISource0>" + ch1.FullName + "</NDISource0><NDISource1>" + ch0.FullName + "</NDISource1></Setup>", 1);
+
+                // Channel 1 restarts after channel 0, in the same step.
+                Assert.True(App.WaitFor(() => App.Ui(() => ch1.Rec.NdiSender != sender1 && ch1.Rec.NdiSender != null)));
+                Assert.Equal(new[] { ch1.FullName, ch0.FullName }, Misc.gNDISourceName);
+                Assert.NotSame(sender0, ch0.Rec.NdiSender);
+            }
+        }
+
+        /// <summary>A sender is destroyed only once its metadata thread, which uses it, has ended.</summary>
+        [Fact]
+        public void AReplacedSenderHasEndedItsMetadataThread()
+        {
+            using (var ch = new NdiChannel(0))
+            {
+                Thread meta = Ndi.Get<Thread>(ch.Rec.NdiSender, "hRecMetaData");
+                App.Ui(() => ch.Rec.NdiSendInit());
+                Assert.False(meta.IsAlive);
+            }
+        }
+
+        [Fact]
         public void SetupRefusesADuplicateChannelName()
         {
             using (var ch = new NdiChannel(0))
@@ -145,20 +175,25 @@ namespace Screener.Tests
             }
         }
 
-        [Fact]
-        public void NewStorageFolderMovesTheClipFolder()
+        /// <summary>A folder inside the storage folder becomes the clip folder; one outside it is refused.</summary>
+        [Theory]
+        [InlineData("/new", true)]
+        [InlineData("-new", false)]
+        public void NewStorageFolderMovesTheClipFolder(string folder, bool moved)
         {
             App.Start();
-            string old = Misc.gStorageRoot, dir = App.Storage + "-new";
+            string old = Misc.gStorageRoot, dir = App.Storage + folder;
+            string root = moved ? dir + Path.DirectorySeparatorChar : old;
             try
             {
                 using (var ch = new NdiChannel(0))
                 {
                     string output = Ndi.Remote(Misc.gChanName[0], "<NewStorageFolder>" + dir + "</NewStorageFolder>", 1);
+                    output += Ndi.Remote(Misc.gChanName[0], "<Msg>StoragePath</Msg>", 1);
 
-                    Assert.Contains("metadata: <StoragePath>" + dir + Path.DirectorySeparatorChar + "</StoragePath>", output);
-                    Assert.Equal(dir + Path.DirectorySeparatorChar, Misc.gStorageRoot);
-                    Assert.True(Directory.Exists(dir));
+                    Assert.Contains("metadata: <StoragePath>" + root + "</StoragePath>", output);
+                    Assert.Equal(root, Misc.gStorageRoot);
+                    Assert.Equal(moved, Directory.Exists(dir));
                 }
             }
             finally
