@@ -99,6 +99,7 @@ public static class ArdSync
 		{
 			StopArdSync();
 			hComPort = 0L;
+			hGetLTC = null;
 		}
 	}
 
@@ -108,7 +109,8 @@ public static class ArdSync
 		string strA = "";
 		int num = 0;
 		IntPtr zero = IntPtr.Zero;
-		while (!Misc.gShutDown)
+		// A StopSync, or a later StartSync with its own thread, ends this one.
+		while (!Misc.gShutDown && hGetLTC == Thread.CurrentThread)
 		{
 			Thread.Sleep(15);
 			zero = GetArdLtc64();

@@ -468,10 +468,11 @@ namespace Screener
             {
                 return false;
             }
+            _deckLinkList.Clear();
             while (true)
             {
                 // The iterator returns null after the last device. Every device found is appended
-                // to _deckLinkList.
+                // to _deckLinkList, which is refilled on each start.
                 _deckLinkIterator.Next(out dl);
                 if (dl == null)
                 {
@@ -1163,6 +1164,12 @@ namespace Screener
                 }
                 _NDIreceiveThread = null;
             }
+            // The thread has returned its frames, so the receiver and its connection can go.
+            if (_recvInstancePtr != IntPtr.Zero)
+            {
+                recv_destroy(_recvInstancePtr);
+                _recvInstancePtr = IntPtr.Zero;
+            }
 
             if (CMuxScalerTool != IntPtr.Zero)
             {
@@ -1827,24 +1834,30 @@ namespace Screener
                 {
                     case 1:
                         {
-                            g.FillRectangle(new SolidBrush(Color.Black), rect);
+                            g.FillRectangle(Brushes.Black, rect);
                             break;
                         }
 
                     case 2:
                         {
-                            g.FillRectangle(new SolidBrush(Color.FromArgb(128, 0, 0, 0)), rect);
+                            using (Brush b = new SolidBrush(Color.FromArgb(128, 0, 0, 0)))
+                            {
+                                g.FillRectangle(b, rect);
+                            }
                             break;
                         }
 
                     case 3:
                         {
-                            g.FillRectangle(new SolidBrush(Color.FromArgb(80, 0, 0, 0)), rect);
+                            using (Brush b = new SolidBrush(Color.FromArgb(80, 0, 0, 0)))
+                            {
+                                g.FillRectangle(b, rect);
+                            }
                             break;
                         }
                 }
 
-                g.DrawString(ltc, QFont, new SolidBrush(Color.White), X, Y);
+                g.DrawString(ltc, QFont, Brushes.White, X, Y);
             }
             Misc.BitmapToMemPointer(bmp, RgbPointer);
             QFont.Dispose();
@@ -2304,14 +2317,14 @@ namespace Screener
             // The bit rate setting is in megabits, so 8 becomes 8,000,000 bits per second.
             muxconfig.out_video_bit_rate = ((Misc.IntelBitRate * 1000) * 1000);
             muxconfig.frame_rate_den = 100;
-            // The input size must match the frames written, which use OutPutWidth and OutPutHeight
-            // chosen by the same rule.
+            // The input size must match the frames written, which are OutPutWidth x OutPutHeight, set
+            // when the preview started; an NDI source may have changed size since.
             muxconfig.in_video_width = 960;
             muxconfig.in_video_height = 540;
             if (Misc.gFullRes)
             {
-                muxconfig.in_video_width = Misc.gRecWidth[MyChan];
-                muxconfig.in_video_height = Misc.gRecHeight[MyChan];
+                muxconfig.in_video_width = OutPutWidth;
+                muxconfig.in_video_height = OutPutHeight;
             }
             muxconfig.out_video_width = muxconfig.in_video_width;
             muxconfig.out_video_height = muxconfig.in_video_height;
@@ -2820,7 +2833,7 @@ namespace Screener
                             }
                             if (DontSend2ScreenerRemote() == false)
                             {
-                                NdiSender.AddVideoFrame2Queue(bmp);
+                                NdiSender?.AddVideoFrame2Queue(bmp);
                             }
                             // Nothing is drawn while the main window is minimised, but the frame
                             // has already been sent over NDI.
@@ -2981,6 +2994,7 @@ namespace Screener
             }
             bru = new SolidBrush(Color.FromArgb(160, 255, 255, 00));
             g.FillRectangle(bru, rect);
+            bru.Dispose();
             if (fillProg >= HalfTop)
             {
                 return;
@@ -2993,6 +3007,7 @@ namespace Screener
             rect = new Rectangle(left, top + fillProg, 16, leftOvr);
             bru = new SolidBrush(Color.FromArgb(160, 255, 0, 0));
             g.FillRectangle(bru, rect);
+            bru.Dispose();
         }
 
         #endregion Preview

@@ -376,9 +376,7 @@ namespace Screener
 			int m;
 			int s;
 			int f;
-			int floats;
 			float i;
-			float rest;
 
 			i = x;
 			// 4143052.8 is 24 hours of 23.976 frames; i is reduced to one day, but h uses the
@@ -391,18 +389,8 @@ namespace Screener
 				h -= 24;
 			}
 
-			floats = 0;
-			rest = i;
-			// Takes off two frames for every full minute of 1438.56 frames, then adds back two per
-			// 14385.6, the ten-minute block.
-			while (rest > 1438.56f) {
-				floats += 2;
-				rest -= 1438.56f;
-			}
-			i = (i - floats);
-
-			rest = i / 14385.6f;
-			i = i + rest * 2f;
+			// 23.976 drops no frames: minutes and seconds are whole spans of 1438.56 and 23.976
+			// frames, as Tc2Frames2398 counts them.
 			i = i % 86313.69f;
 			m = (int)(i / 1438.56f);
 			i = i % 1438.56f;

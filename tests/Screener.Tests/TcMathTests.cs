@@ -61,6 +61,8 @@ namespace Screener.Tests
             Assert.Equal("23:59:59:29", TcMath.Frames2TcEx(-1, ":"));
             Assert.Equal("00:00:01.00", TcMath.Ms2Tc(1000, 50, "."));
             Assert.Equal("00:00:00;29", TcMath.Ms2Tc(1000, 29.97f, ""));
+            // 23.976 drops no frames: 1439 frames are past the first minute of 1438.56.
+            Assert.Equal("00:01:00'00", TcMath.Frames2Tc2398(1439));
         }
     }
 }
