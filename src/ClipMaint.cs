@@ -85,7 +85,7 @@ namespace Screener
                 var index = parent.ClipListDG.SelectedRows[0].Index;
                 if (index > -1)
                 {
-                    text1 = Misc.GetClipNameFromDG(this.ClipListDG, index);
+                    text1 = Misc.GetClipNameFromDG(parent.ClipListDG, index);
                     if (!string.IsNullOrEmpty(text1))
                     {
                         index = Misc.FindClipInDG(this.ClipListDG, text1);

@@ -29,8 +29,11 @@ namespace Screener
 
         public static void Log(DebugLevel logLevel, string s)
         {
-            string sLogType = Process.GetCurrentProcess().ProcessName;
-            sLogType = sLogType + " " + Process.GetCurrentProcess().StartTime.ToString();
+            string sLogType;
+            using (Process p = Process.GetCurrentProcess())
+            {
+                sLogType = p.ProcessName + " " + p.StartTime.ToString();
+            }
             Log(logLevel, s, sLogType);
         }
 
@@ -50,10 +53,10 @@ namespace Screener
 
                 lock (_logLocks[logType])
                 {
-                    string logPath = CreateLogFolder("logs");
+                    string logPath = CreateLogFolder(Application.StartupPath + Path.DirectorySeparatorChar + "logs");
                     logPath = logPath + Path.DirectorySeparatorChar + ReplaceInvalidFilenameChars(logType, '_') + ".log";
                     logPath = CreateLogFile(logPath);
-                    StreamWriter logFile = new StreamWriter(Application.StartupPath + Path.DirectorySeparatorChar + logPath, true);
+                    StreamWriter logFile = new StreamWriter(logPath, true);
 
                     logFile.WriteLine(logString);
                     logFile.Close();

@@ -96,8 +96,8 @@ namespace Screener
         }
 
         /// <summary>
-        /// Records ClientSize rather than Size, along with the Location, as the reference size for
-        /// later scaling.
+        /// Records the Size, which SetWindowPos sets back, along with the Location, as the
+        /// reference size for later scaling.
         /// </summary>
         public void AddControl(Control me, int type) 
         {
@@ -106,7 +106,7 @@ namespace Screener
 
             // height|width|x|y|type|name of control pasted together as a string
             
-            string sItemStr = Convert.ToString(me.ClientSize.Height) + "|"+ Convert.ToString(me.ClientSize.Width) + "|"+
+            string sItemStr = Convert.ToString(me.Size.Height) + "|"+ Convert.ToString(me.Size.Width) + "|"+
                                 Convert.ToString(me.Location.X) + "|" +Convert.ToString(me.Location.Y) + "|" + 
                                 Convert.ToString(type) + "|" + me.Name;
            // The handle is the key, and ListDictionary.Add throws ArgumentException if the same
@@ -129,12 +129,11 @@ namespace Screener
 
             controls = controlStr.Split('|');
 
-            // The stored values are parsed as unsigned, so a negative Location such as "-5" throws
-            // OverflowException.
+            // A Location may be negative, such as "-5".
             int InitHeight = (int)Convert.ToUInt32(controls[0]);
             int InitWidth = (int)Convert.ToUInt32(controls[1]);
-            int InitX = (int)Convert.ToUInt32(controls[2]);
-            int InitY = (int)Convert.ToUInt32(controls[3]);
+            int InitX = Convert.ToInt32(controls[2]);
+            int InitY = Convert.ToInt32(controls[3]);
             int type = (int)Convert.ToUInt32(controls[4]);
 
             // Any type outside 0 to 4 leaves the control where it is.

@@ -370,12 +370,12 @@ namespace Screener
                 this.WaterMarkFiles.Enabled = false;
                 this.TcBurnIn2.Enabled = false;
             }
-            if (this.ChanName1.Text.Length == 0)
+            if (string.IsNullOrEmpty(Misc.gChanName[0]))
             {
                 this.RecCheck1.Checked = false;
                 this.RecCheck1.Enabled = false;
             }
-            if (this.ChanName2.Text.Length == 0)
+            if (string.IsNullOrEmpty(Misc.gChanName[1]))
             {
                 this.RecCheck2.Checked = false;
                 this.RecCheck2.Enabled = false;
@@ -718,16 +718,12 @@ namespace Screener
             this.SetBmdResolution(1, this.BMDDisplayMode2.Text);
             Misc.gPlayerResolution = this.PlayerResolution.SelectedIndex;
             bool flag = Misc.IntelEncoder;
-            if (this.ShowFullRes)
-            {
-                flag = true;
-            }
             if (Misc.UseOpenH264)
             {
                 flag = true;
             }
-            // The index-to-value mapping here must mirror the one in SetupShown. Index 1 keeps the
-            // default 35.
+            // The encoder test and the index-to-value mapping here must mirror the ones in
+            // SetupShown. Index 1 keeps the default 35.
             if (!flag)
             {
                 Misc.x264Quality = 35;

@@ -319,9 +319,21 @@ namespace Screener
       Misc.SetParent(LibVlcProc.MainWindowHandle, Misc.gParent.PlayerPanel.Handle);
       Misc.MoveWindow(LibVlcProc.MainWindowHandle, 0, 0, Misc.gParent.PlayerPanel.Width, Misc.gParent.PlayerPanel.Height, false);
 
-      // The constructor connects at once and throws if the player is not yet listening; it never
-      // returns null.
-      LibVlcClient = new System.Net.Sockets.TcpClient("127.0.0.1", gLibVlcSocket);
+      // The constructor connects at once and throws if the player is not yet listening, so the
+      // connect is tried every 100 ms for about ten seconds, as the poll above.
+      for (int x2 = 0; x2 < 100; x2++)
+      {
+        try
+        {
+          LibVlcClient = new System.Net.Sockets.TcpClient("127.0.0.1", gLibVlcSocket);
+          break;
+        }
+        catch (System.Net.Sockets.SocketException)
+        {
+          LibVlcClient = null;
+          Thread.Sleep(100);
+        }
+      }
       if (LibVlcClient == null)
       {
         return;

@@ -44,13 +44,48 @@ namespace Screener.Tests
             Assert.Equal(button, App.Ui(() => setup.Bounds));
         }
 
+        /// <summary>A control reaching past the window's left and top edges scales too.</summary>
+        [Fact]
+        public void AControlAtANegativeLocationScales()
+        {
+            App.Start();
+            App.Ui(() =>
+            {
+                using (var panel = new Panel { Location = new Point(-10, -20), Size = new Size(100, 50) })
+                {
+                    // The start size is the main window's, which ReSize keeps for all its users.
+                    var rs = new ReSize();
+                    rs.SetMainSize(App.Form.Height, App.Form.Width);
+                    rs.AddControl(panel, 0);
+                    rs.SetMainSizeNew(App.Form.Height * 2, App.Form.Width * 2);
+                    rs.ResizeControl(panel.Handle, panel);
+                    Assert.Equal(new Rectangle(-20, -40, 200, 100), panel.Bounds);
+                }
+            });
+        }
+
         [Fact]
         public void ActivityIsLoggedInTheLogsFolder()
         {
             App.Start();
             string marker = "activity " + Guid.NewGuid();
-            Task.Run(() => Misc.UpdateActivity(marker)).Wait();
             string dir = Path.Combine(Path.GetDirectoryName(typeof(MainForm).Assembly.Location), "logs");
+            string elsewhere = Directory.CreateDirectory(Path.Combine(App.Storage, "cwd")).FullName;
+            // Started from another working folder, the program still logs into its own logs/.
+            App.Ui(() =>
+            {
+                Directory.SetCurrentDirectory(elsewhere);
+                try
+                {
+                    Task.Run(() => Misc.UpdateActivity(marker)).Wait();
+                }
+                finally
+                {
+                    Directory.SetCurrentDirectory(Path.GetDirectoryName(dir));
+                }
+            });
+            Assert.False(Directory.Exists(Path.Combine(elsewhere, "logs")));
+            Directory.Delete(elsewhere);
             string text = Directory.GetFiles(dir, "*.log").Select(File.ReadAllText).Single(t => t.Contains(marker));
             // The start of the main window is in the same log.
             Assert.Contains("\tInfo\tStart Screener", text);

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -71,6 +72,26 @@ namespace Screener.Tests
                 Assert.Equal("Rec 1", Misc.gChanName[0]);
                 Assert.False(Misc.gHoldThreads);
                 Assert.Equal(xml, File.ReadAllText("Screener.xml"));
+            }
+        }
+
+        /// <summary>Started with the native-resolution argument, Ok reads the x264 quality list as qualities.</summary>
+        [Fact]
+        public void OkWithTheFullResArgumentKeepsTheX264Quality()
+        {
+            using (new SettingsSnapshot())
+            {
+                App.Ui(() =>
+                {
+                    var s = new Setup(Misc.gProgramName);
+                    // What the "fullres" argument sets.
+                    typeof(Setup).GetField("ShowFullRes", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(s, true);
+                    SetupUi.Call(s, "SetupShown");
+                    SetupUi.Get<ComboBox>(s, "CompressionQuality").SelectedIndex = 3;
+                    SetupUi.Call(s, "OkClick");
+                    Assert.True(s.IsDisposed);
+                    Assert.Equal(32, Misc.x264Quality);
+                });
             }
         }
 
