@@ -492,7 +492,7 @@ namespace Screener
         }
       }
 
-      // Picks the first enabled channel that is not recording and has channel type None as output,
+      // Picks the first enabled channel that is not recording and has channel type DeckLink as output,
       // shutting down its recorder first; with resolution off no channel is picked.
       for (int i = 0; i < Misc.gMaxChans; i++)
       {
@@ -514,7 +514,7 @@ namespace Screener
         {
           if (!Misc.gRecording[i])
           {
-            if (Misc.ChanType[i] == (int)Misc.ChanTypes.None)
+            if (Misc.ChanType[i] == (int)Misc.ChanTypes.DeckLink)
             {
               if (Misc.gParent.Rec[i] != null)
               {

@@ -66,7 +66,7 @@ namespace Screener.Tests
                 });
                 // Ok switches the channel on; the failed start switches it off again.
                 Assert.True(App.WaitFor(() => App.Ui(() => App.Form.setup == null && !Misc.gChanEnabled[1])));
-                Assert.Equal((int)Misc.ChanTypes.None, Misc.ChanType[1]);
+                Assert.Equal((int)Misc.ChanTypes.DeckLink, Misc.ChanType[1]);
                 Assert.True(App.Ui(() => App.Form.Rec[1].HideButtons.Visible));
             }
         }
@@ -89,7 +89,7 @@ namespace Screener.Tests
             string old = ModeOf(ch);
             try
             {
-                Misc.ChanType[ch] = (int)Misc.ChanTypes.None;
+                Misc.ChanType[ch] = (int)Misc.ChanTypes.DeckLink;
                 SetMode(ch, "bmdModeHD1080i5994");
                 Misc.FixResolution(ch);
                 Misc.gChanEnabled[ch] = true;

@@ -71,7 +71,7 @@ namespace Screener.Tests
             try
             {
                 Misc.gPlayerResolution = 1;
-                Misc.ChanType[0] = (int)Misc.ChanTypes.None;
+                Misc.ChanType[0] = (int)Misc.ChanTypes.DeckLink;
                 Misc.gChanEnabled[0] = true;
                 DoubleClickFirstClip();
                 Assert.Equal(0, VLcPlayer.BMOutput);
