@@ -145,12 +145,12 @@ namespace Screener
 
         private void ClipListDGCellPainting(object sender, DataGridViewCellPaintingEventArgs e)
         {
-            Misc.ClipListDGDGCellPainting(sender, e);
+            Misc.ClipListDGCellPainting(sender, e);
         }
 
         private void HideListDGCellPainting(object sender, DataGridViewCellPaintingEventArgs e)
         {
-            Misc.ClipListDGDGCellPainting(sender, e);
+            Misc.ClipListDGCellPainting(sender, e);
         }
 
         private void ToHideClick(object sender, EventArgs e)

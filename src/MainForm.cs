@@ -339,7 +339,7 @@ namespace Screener
 
         private void ClipListDGCellPainting(object sender, DataGridViewCellPaintingEventArgs e)
         {
-            Misc.ClipListDGDGCellPainting(sender, e);
+            Misc.ClipListDGCellPainting(sender, e);
         }
 
         private void ClipListDGCellDoubleClick(object sender, DataGridViewCellEventArgs e)
