@@ -105,43 +105,43 @@ public static class ArdSync
 
 	private static void GetArdLtc()
 	{
-		string text = "";
-		string strA = "";
-		int num = 0;
-		IntPtr zero = IntPtr.Zero;
+		string ltc = "";
+		string lastLtc = "";
+		int repeats = 0;
+		IntPtr ltcPtr;
 		// A StopSync, or a later StartSync with its own thread, ends this one.
 		while (!Misc.gShutDown && hGetLTC == Thread.CurrentThread)
 		{
 			Thread.Sleep(15);
-			zero = GetArdLtc64();
-			if (zero != IntPtr.Zero)
+			ltcPtr = GetArdLtc64();
+			if (ltcPtr != IntPtr.Zero)
 			{
-				text = Marshal.PtrToStringUni(zero);
+				ltc = Marshal.PtrToStringUni(ltcPtr);
 			}
 			// Expects eleven characters, as in "00:00:00:00".
-			if (string.IsNullOrEmpty(text) || text.Length != 11 || Strings.Mid(text, 3, 1) != ":")
+			if (string.IsNullOrEmpty(ltc) || ltc.Length != 11 || Strings.Mid(ltc, 3, 1) != ":")
 			{
 				continue;
 			}
-			// A null read keeps the previous text, so it also counts as a repeat. After five
+			// A null read keeps the previous timecode, so it also counts as a repeat. After five
 			// identical reads (about 75 ms) the display is zeroed as stale.
-			if (string.Compare(text, strA) == 0)
+			if (string.Compare(ltc, lastLtc) == 0)
 			{
-				num++;
-				if (num > 4)
+				repeats++;
+				if (repeats > 4)
 				{
 					Misc.LtcReaderTc = "00:00:00:00";
 				}
 				continue;
 			}
-			Misc.LtcReaderTc = text;
-			Misc.gParent.LtcReaderFrms = TcMath.Tc2Frames(text);
+			Misc.LtcReaderTc = ltc;
+			Misc.gParent.LtcReaderFrms = TcMath.Tc2Frames(ltc);
 			if (Misc.gParent.Rec[0] != null)
 			{
 				Misc.SetText(Misc.gParent.Rec[0].LtcReaderPanel, Misc.LtcReaderTc);
 			}
-			strA = text;
-			num = 0;
+			lastLtc = ltc;
+			repeats = 0;
 		}
 	}
 }

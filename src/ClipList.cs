@@ -14,13 +14,13 @@ public static class ClipList
 
 	public static void SortList()
 	{
-		int num = Misc.gParent.ClipListSort.SelectedIndex;
+		int order = Misc.gParent.ClipListSort.SelectedIndex;
 		// With no selection (-1), sorting falls back to name ascending.
-		if (num < 0)
+		if (order < 0)
 		{
-			num = 0;
+			order = 0;
 		}
-		switch (num)
+		switch (order)
 		{
 		// Even indices sort ascending. The odd ones swap the lambda parameter names to give
 		// descending order. Any other index leaves the list unchanged.
@@ -84,7 +84,7 @@ public static class ClipList
 		for (int i = 0; i < Clips.Count; i++)
 		{
 			// Exact, case-sensitive match. Returns the first hit.
-			if (!(filename != Clips[i].ClipName))
+			if (filename == Clips[i].ClipName)
 			{
 				return i;
 			}
@@ -96,10 +96,10 @@ public static class ClipList
 	{
 		if (!string.IsNullOrEmpty(filename))
 		{
-			int num = FindClip(filename);
-			if (num != -1)
+			int index = FindClip(filename);
+			if (index != -1)
 			{
-				Clips[num].ClipName += ".hidden";
+				Clips[index].ClipName += ".hidden";
 			}
 		}
 	}
@@ -108,13 +108,12 @@ public static class ClipList
 	{
 		if (!string.IsNullOrEmpty(filename))
 		{
-			int num = FindClip(filename);
-			if (num != -1)
+			int index = FindClip(filename);
+			if (index != -1)
 			{
-				string clipName = Clips[num].ClipName;
 				// This strips every ".hidden" anywhere in the name, not only the one that was
 				// appended.
-				Clips[num].ClipName = clipName.Replace(".hidden", "");
+				Clips[index].ClipName = Clips[index].ClipName.Replace(".hidden", "");
 			}
 		}
 	}

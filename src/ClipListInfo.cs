@@ -20,10 +20,9 @@ public static class ClipListInfo
 		{
 			return;
 		}
-		string path = myClip;
 		// The thumbnail sits beside the clip with ".mp4" replaced by ".jpg". If it is absent, the
 		// shared card image next to the executable is used.
-		path = path.Replace(".mp4", ".jpg");
+		string path = myClip.Replace(".mp4", ".jpg");
 		if (!File.Exists(path))
 		{
 			path = Path.GetDirectoryName(Application.ExecutablePath) + Path.DirectorySeparatorChar + "card-thumbnail.png";
@@ -31,7 +30,7 @@ public static class ClipListInfo
 		Image bitmap = Image.FromFile(path);
 		for (int i = 0; i < ClipName.Count; i++)
 		{
-			if (!(ClipName[i] != myClip))
+			if (ClipName[i] == myClip)
 			{
 				// A known clip has its image replaced rather than being added twice.
 				Bitmaps[i] = bitmap;
@@ -50,7 +49,7 @@ public static class ClipListInfo
 		}
 		for (int i = 0; i < ClipName.Count; i++)
 		{
-			if (!(MyName != ClipName[i]))
+			if (MyName == ClipName[i])
 			{
 				// Both lists are removed from at the same index to keep them aligned.
 				ClipName.RemoveAt(i);
@@ -71,10 +70,10 @@ public static class ClipListInfo
 		{
 			return;
 		}
-		int num = Find(OldName);
-		if (num != -1)
+		int index = Find(OldName);
+		if (index != -1)
 		{
-			ClipName[num] = NewName;
+			ClipName[index] = NewName;
 		}
 	}
 
@@ -102,7 +101,7 @@ public static class ClipListInfo
 		}
 		for (int i = 0; i < ClipName.Count; i++)
 		{
-			if (!(ClipName[i] != myClip))
+			if (ClipName[i] == myClip)
 			{
 				return Bitmaps[i];
 			}
