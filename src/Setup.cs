@@ -9,7 +9,6 @@ using System.Threading;
 using System.Windows.Forms;
 using DeckLinkAPI;
 using Microsoft.VisualBasic;
-using Microsoft.VisualBasic.CompilerServices;
 
 namespace Screener
 {
@@ -222,9 +221,9 @@ namespace Screener
             string[] commandLineArgs = Environment.GetCommandLineArgs();
             if (commandLineArgs != null)
             {
-                foreach (string Expression in commandLineArgs)
+                foreach (string arg in commandLineArgs)
                 {
-                    if (Operators.CompareString(Strings.LCase(Expression), "fullres", false) == 0)
+                    if (Strings.LCase(arg) == "fullres")
                     {
                         this.ShowFullRes = true;
                     }
@@ -233,32 +232,30 @@ namespace Screener
             // Fps text for an NDI source. It keeps 6 characters when it starts with "23",
             // otherwise 5. For example 23.976023 gives "23.976" and 59.94005994 gives "59.94". The
             // int cast means any rate below 1 shows no label.
-            if (Misc.ChanType[0] == 1)
+            if (Misc.ChanType[0] == (int)Misc.ChanTypes.NDI)
             {
                 this.NDIRes1.Text = "";
                 if (!string.IsNullOrEmpty(Misc.gNDISourceName[0]) && (int)Misc.gChanRealFps[0] != 0)
                 {
-                    string text = Misc.gChanRealFps[0].ToString();
-                    text = Strings.Left(text, 6);
-                    if (Operators.CompareString(Strings.Left(text, 2), "23", false) != 0)
+                    string fpsText = Strings.Left(Misc.gChanRealFps[0].ToString(), 6);
+                    if (Strings.Left(fpsText, 2) != "23")
                     {
-                        text = Strings.Left(text, 5);
+                        fpsText = Strings.Left(fpsText, 5);
                     }
-                    this.NDIRes1.Text = Misc.gRecWidth[0].ToString() + "x" + Misc.gRecHeight[0].ToString() + " " + text;
+                    this.NDIRes1.Text = Misc.gRecWidth[0].ToString() + "x" + Misc.gRecHeight[0].ToString() + " " + fpsText;
                 }
             }
-            if (Misc.ChanType[1] == 1)
+            if (Misc.ChanType[1] == (int)Misc.ChanTypes.NDI)
             {
                 this.NDIRes2.Text = "";
                 if (!string.IsNullOrEmpty(Misc.gNDISourceName[1]) && (int)Misc.gChanRealFps[1] != 0)
                 {
-                    string text2 = Misc.gChanRealFps[1].ToString();
-                    text2 = Strings.Left(text2, 6);
-                    if (Operators.CompareString(Strings.Left(text2, 2), "23", false) != 0)
+                    string fpsText = Strings.Left(Misc.gChanRealFps[1].ToString(), 6);
+                    if (Strings.Left(fpsText, 2) != "23")
                     {
-                        text2 = Strings.Left(text2, 5);
+                        fpsText = Strings.Left(fpsText, 5);
                     }
-                    this.NDIRes2.Text = Misc.gRecWidth[1].ToString() + "x" + Misc.gRecHeight[1].ToString() + " " + text2;
+                    this.NDIRes2.Text = Misc.gRecWidth[1].ToString() + "x" + Misc.gRecHeight[1].ToString() + " " + fpsText;
                 }
             }
             this.TcBurnIn1.SelectedIndex = 0;
@@ -293,12 +290,9 @@ namespace Screener
                 Misc.gFullRes = false;
                 this.RecResolutionLabel.Visible = false;
                 this.ShowNetworkDrives.Left = this.ShowNetworkDrives.Left + 40;
-                Control playerResolution = this.PlayerResolution;
-                playerResolution.Left = playerResolution.Left - 30;
-                Control playResolutionLabel = this.PlayResolutionLabel;
-                playResolutionLabel.Left = playResolutionLabel.Left - 30;
-                Control timeCodeGroup = this.TimeCodeGroup;
-                timeCodeGroup.Left = timeCodeGroup.Left + 20;
+                this.PlayerResolution.Left = this.PlayerResolution.Left - 30;
+                this.PlayResolutionLabel.Left = this.PlayResolutionLabel.Left - 30;
+                this.TimeCodeGroup.Left = this.TimeCodeGroup.Left + 20;
                 this.ResSel.SelectedIndex = 0;
             }
             if (Misc.DemoMode)
@@ -383,12 +377,12 @@ namespace Screener
             // The designer items are replaced here. The list depends on the encoder: x264 quality
             // labels, or bitrates in Mbit/s when the Intel encoder or OpenH264 is in use.
             this.CompressionQuality.Items.Clear();
-            bool flag = Misc.IntelEncoder;
+            bool bitRateEncoder = Misc.IntelEncoder;
             if (Misc.UseOpenH264)
             {
-                flag = true;
+                bitRateEncoder = true;
             }
-            if (!flag)
+            if (!bitRateEncoder)
             {
                 this.CompressionQuality.Items.Add("Low");
                 this.CompressionQuality.Items.Add("Medium");
@@ -533,10 +527,9 @@ namespace Screener
             this.Starting = false;
             // The tooltip is created here, and the ChanType MouseEnter handlers use it.
             this.ToolTip1 = new ToolTip();
-            ToolTip toolTip = this.ToolTip1;
-            toolTip.IsBalloon = true;
-            toolTip.SetToolTip(this.Rec1ChanType, "");
-            toolTip.SetToolTip(this.Rec2ChanType, "");
+            this.ToolTip1.IsBalloon = true;
+            this.ToolTip1.SetToolTip(this.Rec1ChanType, "");
+            this.ToolTip1.SetToolTip(this.Rec2ChanType, "");
         }
 
         /// <summary>
@@ -557,39 +550,39 @@ namespace Screener
             {
                 return;
             }
-            if (Operators.CompareString(res, "1080i 59.94", false) == 0)
+            if (res == "1080i 59.94")
             {
                 Misc.gBMDDisplayMode[chan] = _BMDDisplayMode.bmdModeHD1080i5994;
             }
-            if (Operators.CompareString(res, "720p 59.94", false) == 0)
+            if (res == "720p 59.94")
             {
                 Misc.gBMDDisplayMode[chan] = _BMDDisplayMode.bmdModeHD720p5994;
             }
-            if (Operators.CompareString(res, "1080i 50", false) == 0)
+            if (res == "1080i 50")
             {
                 Misc.gBMDDisplayMode[chan] = _BMDDisplayMode.bmdModeHD1080i50;
             }
-            if (Operators.CompareString(res, "720p 50", false) == 0)
+            if (res == "720p 50")
             {
                 Misc.gBMDDisplayMode[chan] = _BMDDisplayMode.bmdModeHD720p50;
             }
-            if (Operators.CompareString(res, "1080p 29.97", false) == 0)
+            if (res == "1080p 29.97")
             {
                 Misc.gBMDDisplayMode[chan] = _BMDDisplayMode.bmdModeHD1080p2997;
             }
-            if (Operators.CompareString(res, "1080p 25", false) == 0)
+            if (res == "1080p 25")
             {
                 Misc.gBMDDisplayMode[chan] = _BMDDisplayMode.bmdModeHD1080p25;
             }
-            if (Operators.CompareString(res, "1080p 23.98", false) == 0)
+            if (res == "1080p 23.98")
             {
                 Misc.gBMDDisplayMode[chan] = _BMDDisplayMode.bmdModeHD1080p2398;
             }
-            if (Operators.CompareString(res, "1080p 59.94", false) == 0)
+            if (res == "1080p 59.94")
             {
                 Misc.gBMDDisplayMode[chan] = _BMDDisplayMode.bmdModeHD1080p5994;
             }
-            if (Operators.CompareString(res, "1080p 50", false) == 0)
+            if (res == "1080p 50")
             {
                 Misc.gBMDDisplayMode[chan] = _BMDDisplayMode.bmdModeHD1080p50;
             }
@@ -691,14 +684,14 @@ namespace Screener
                 // Matches the first three characters against drive roots, e.g. "D:\". The compare
                 // is case sensitive, and UNC paths match no drive, so they skip the removable and
                 // Ready Boost checks.
-                if (!string.IsNullOrEmpty(storagePath) && Operators.CompareString(Strings.Mid(storagePath, 1, 3), Strings.Mid(driveInfo.Name, 1, 3), false) == 0)
+                if (!string.IsNullOrEmpty(storagePath) && Strings.Mid(storagePath, 1, 3) == Strings.Mid(driveInfo.Name, 1, 3))
                 {
                     if (driveInfo.DriveType == DriveType.Removable)
                     {
                         MessageBox.Show("Storage Path cannot be Removable Drive!", Misc.gProgramName, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                         return;
                     }
-                    if (Operators.CompareString(driveInfo.VolumeLabel, "READY BOOST", false) == 0)
+                    if (driveInfo.VolumeLabel == "READY BOOST")
                     {
                         MessageBox.Show("Storage Path cannot be Ready Boost Drive!", Misc.gProgramName, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                         return;
@@ -708,7 +701,7 @@ namespace Screener
             // Names are compared ignoring case, so "Rec 1" and "rec 1" are rejected. An empty name
             // is never compared. Checked before any global is written, so a refused Ok changes
             // nothing.
-            if (this.ChanName1.Text.Length > 0 && this.ChanName2.Text.Length > 0 && Operators.CompareString(Strings.LCase(this.ChanName1.Text), Strings.LCase(this.ChanName2.Text), false) == 0) { 
+            if (this.ChanName1.Text.Length > 0 && this.ChanName2.Text.Length > 0 && Strings.LCase(this.ChanName1.Text) == Strings.LCase(this.ChanName2.Text)) { 
                 MessageBox.Show("Channels Must Have Unique Names!", Misc.gProgramName, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 return;
             }
@@ -717,14 +710,14 @@ namespace Screener
             this.SetBmdResolution(0, this.BMDDisplayMode1.Text);
             this.SetBmdResolution(1, this.BMDDisplayMode2.Text);
             Misc.gPlayerResolution = this.PlayerResolution.SelectedIndex;
-            bool flag = Misc.IntelEncoder;
+            bool bitRateEncoder = Misc.IntelEncoder;
             if (Misc.UseOpenH264)
             {
-                flag = true;
+                bitRateEncoder = true;
             }
             // The encoder test and the index-to-value mapping here must mirror the ones in
             // SetupShown. Index 1 keeps the default 35.
-            if (!flag)
+            if (!bitRateEncoder)
             {
                 Misc.x264Quality = 35;
                 if (this.CompressionQuality.SelectedIndex == 0)
@@ -923,12 +916,11 @@ namespace Screener
             {
                 return;
             }
-            string text = "";
-            text = this.openFileDialog1.FileName;
-            if (text.Length > 1)
+            string fileName = this.openFileDialog1.FileName;
+            if (fileName.Length > 1)
             {
-                this.WaterMark.Text = text;
-                Misc.gWaterMarkFile = text;
+                this.WaterMark.Text = fileName;
+                Misc.gWaterMarkFile = fileName;
             }
         }
 
@@ -980,11 +972,11 @@ namespace Screener
             process.Start();
             process.WaitForExit();
 
-            string Str = Misc.ReadTextFile("filepath1.tmp");
-            Str = Strings.Trim(Str);
+            string selectedPath = Misc.ReadTextFile("filepath1.tmp");
+            selectedPath = Strings.Trim(selectedPath);
             try
             {
-                Str = Str.Replace("\r\n", "");
+                selectedPath = selectedPath.Replace("\r\n", "");
             }
             catch
             {
@@ -1009,11 +1001,11 @@ namespace Screener
             Misc.FormFocus(this);
 
             // An empty answer, such as a cancelled browse, keeps the current path.
-            if (string.IsNullOrEmpty(Str))
+            if (string.IsNullOrEmpty(selectedPath))
             {
                 return;
             }
-            this.ClipStoragePath.Text = Str;
+            this.ClipStoragePath.Text = selectedPath;
         }
 
         /// <summary>
@@ -1174,7 +1166,7 @@ namespace Screener
             process.StartInfo.WindowStyle = ProcessWindowStyle.Normal;
             process.Start();
 
-            Misc.SetWindowPos(process.Handle, process.Handle, 0, 0, 0, 0, 3u);
+            Misc.SetWindowPos(process.Handle, process.Handle, 0, 0, 0, 0, (uint)(Misc.SetWindowPosFlags.IgnoreResize | Misc.SetWindowPosFlags.IgnoreMove));
             process.WaitForExit();
         }
 
@@ -1217,30 +1209,30 @@ namespace Screener
 
         private void Rec1ChanTypeSelectedIndexChanged(object sender, EventArgs e)
         {
-            string text = Rec1ChanType.Text;
-            if (Operators.CompareString(text, "NDI", false) == 0)
+            string chanTypeName = Rec1ChanType.Text;
+            if (chanTypeName == "NDI")
             {
                 BMDDisplayMode1.Visible = false;
                 // The chooser opens only for a change made by the user. Cancelling it or picking
                 // nothing keeps the previous source, but the combo still shows NDI.
                 if (!Starting)
                 {
-                    NDISourcesChoose nDISourcesChoose = new NDISourcesChoose(Misc.gNDISourceName[0]);
-                    nDISourcesChoose.ShowDialog(this);
-                    if (nDISourcesChoose.SelSource == null)
+                    NDISourcesChoose sourceChooser = new NDISourcesChoose(Misc.gNDISourceName[0]);
+                    sourceChooser.ShowDialog(this);
+                    if (sourceChooser.SelSource == null)
                     {
                         return;
                     }
-                    if (string.IsNullOrEmpty(nDISourcesChoose.SelSource))
+                    if (string.IsNullOrEmpty(sourceChooser.SelSource))
                     {
                         return;
                     }
-                    Misc.gNDISourceName[0] = nDISourcesChoose.SelSource;
+                    Misc.gNDISourceName[0] = sourceChooser.SelSource;
                     // Picking a source also enables recording on the channel.
                     RecCheck1.Checked = true;
                 }
             }
-            else if (Operators.CompareString(text, "SRT", false) == 0)
+            else if (chanTypeName == "SRT")
             {
                 BMDDisplayMode1.Visible = false;
             }
@@ -1254,27 +1246,27 @@ namespace Screener
 
         private void Rec2ChanTypeSelectedIndexChanged(object sender, EventArgs e)
         {
-            string text = Rec2ChanType.Text;
-            if (Operators.CompareString(text, "NDI", false) == 0)
+            string chanTypeName = Rec2ChanType.Text;
+            if (chanTypeName == "NDI")
             {
                 BMDDisplayMode2.Visible = false;
                 if (!Starting)
                 {
-                    NDISourcesChoose nDISourcesChoose = new NDISourcesChoose(Misc.gNDISourceName[1]);
-                    nDISourcesChoose.ShowDialog(this);
-                    if (nDISourcesChoose.SelSource == null)
+                    NDISourcesChoose sourceChooser = new NDISourcesChoose(Misc.gNDISourceName[1]);
+                    sourceChooser.ShowDialog(this);
+                    if (sourceChooser.SelSource == null)
                     {
                         return;
                     }
-                    if (string.IsNullOrEmpty(nDISourcesChoose.SelSource))
+                    if (string.IsNullOrEmpty(sourceChooser.SelSource))
                     {
                         return;
                     }
-                    Misc.gNDISourceName[1] = nDISourcesChoose.SelSource;
+                    Misc.gNDISourceName[1] = sourceChooser.SelSource;
                     RecCheck2.Checked = true;
                 }
             }
-            else if (Operators.CompareString(text, "SRT", false) == 0)
+            else if (chanTypeName == "SRT")
             {
                 BMDDisplayMode2.Visible = false;
             }
@@ -1290,8 +1282,7 @@ namespace Screener
             ToolTip1.SetToolTip(Rec1ChanType, "");
             // Uses the saved ChanType, not the current selection, so the NDI source tooltip
             // appears only once NDI has been confirmed with Ok.
-            int num = Misc.ChanType[0];
-            if (num == 1)
+            if (Misc.ChanType[0] == (int)Misc.ChanTypes.NDI)
             {
                 string toolTipText = Misc.gNDISourceName[0];
                 ToolTip1.SetToolTip(Rec1ChanType, toolTipText);
@@ -1301,8 +1292,7 @@ namespace Screener
         private void Rec2ChanTypeMouseEnter(object sender, EventArgs e)
         {
             ToolTip1.SetToolTip(Rec2ChanType, "");
-            int num = Misc.ChanType[1];
-            if (num == 1)
+            if (Misc.ChanType[1] == (int)Misc.ChanTypes.NDI)
             {
                 string toolTipText = Misc.gNDISourceName[1];
                 ToolTip1.SetToolTip(Rec2ChanType, toolTipText);
@@ -1322,10 +1312,9 @@ namespace Screener
         {
             if (disposing)
             {
-                IContainer container = this.components;
-                if (container != null)
+                if (this.components != null)
                 {
-                    container.Dispose();
+                    this.components.Dispose();
                 }
             }
             base.Dispose(disposing);
