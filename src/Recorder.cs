@@ -428,13 +428,13 @@ namespace Screener
             // channel without a stream.
             switch (Misc.ChanType[MyChan])
             {
-                case 0:
+                case (int)Misc.ChanTypes.DeckLink:
                     return StartPreviewDeckLink();
 
-                case 1:
+                case (int)Misc.ChanTypes.NDI:
                     return StartPreviewNDI();
 
-                case 2:
+                case (int)Misc.ChanTypes.SRT:
                     return false;
 
                 default:
@@ -486,8 +486,8 @@ namespace Screener
             {
                 return false;
             }
-            DeckLinkAPI.IDeckLink v1 = _deckLinkList[MyChan];
-            _deckLinkInput = (DeckLinkAPI.IDeckLinkInput)v1;
+            DeckLinkAPI.IDeckLink device = _deckLinkList[MyChan];
+            _deckLinkInput = (DeckLinkAPI.IDeckLinkInput)device;
             if (_deckLinkInput == null)
             {
                 return false;
@@ -495,16 +495,16 @@ namespace Screener
             DeckLinkAPI._BMDDisplayMode displayMode = Misc.gBMDDisplayMode[MyChan];
             deckLinkStatus = (DeckLinkAPI.IDeckLinkStatus)_deckLinkList[MyChan];
             DeckLinkAPI._BMDDeckLinkStatusID statusId = DeckLinkAPI._BMDDeckLinkStatusID.bmdDeckLinkStatusDetectedVideoInputMode;
-            long VidDetODispMode = 0;
-            deckLinkStatus.GetInt(statusId, out VidDetODispMode);
+            long detectedMode = 0;
+            deckLinkStatus.GetInt(statusId, out detectedMode);
             // Zero means no input was detected, and the configured mode is kept. Any other
-            // detected mode, except the one value excluded here, replaces the configured mode and
-            // is stored back so the rest of the program uses the detected resolution.
-            if (VidDetODispMode != 0)
+            // detected mode except bmdModeUnknown replaces the configured mode and is stored
+            // back so the rest of the program uses the detected resolution.
+            if (detectedMode != 0)
             {
-                if (VidDetODispMode != 1769303659)
+                if (detectedMode != (long)DeckLinkAPI._BMDDisplayMode.bmdModeUnknown)
                 {
-                    displayMode = (DeckLinkAPI._BMDDisplayMode)VidDetODispMode;
+                    displayMode = (DeckLinkAPI._BMDDisplayMode)detectedMode;
                     Misc.gBMDDisplayMode[MyChan] = displayMode;
                     Misc.FixResolution(MyChan);
                 }
@@ -782,7 +782,7 @@ namespace Screener
                 {
                     break;
                 }
-                if (Misc.ChanType[MyChan] != 1)
+                if (Misc.ChanType[MyChan] != (int)Misc.ChanTypes.NDI)
                 {
                     break;
                 }
@@ -1303,7 +1303,7 @@ namespace Screener
                 {
                     CurDur = TcMath.AddTcEx(CurDur, Tc1, Misc.gChanFps[MyChan]);
                 }
-                if (Misc.ChanType[MyChan] == 1)
+                if (Misc.ChanType[MyChan] == (int)Misc.ChanTypes.NDI)
                 {
                     //ndi fixes upon new frame
                     return;
@@ -1359,9 +1359,9 @@ namespace Screener
                 {
                     if (WaterMarkBitMap != null)
                     {
-                        BitmapData bmp = WaterMarkBitMap.LockBits(new Rectangle(0, 0, WaterMarkBitMap.Width, WaterMarkBitMap.Height), ImageLockMode.ReadOnly, WaterMarkBitMap.PixelFormat);
-                        TelnenixKeyerEx(MyChan, RgbPointer, OutPutWidth, OutPutHeight, bmp.Scan0, WaterMarkBitMap.Width, WaterMarkBitMap.Height, 0, wmOpacity, wmTextPos);
-                        WaterMarkBitMap.UnlockBits(bmp);
+                        BitmapData bmpData = WaterMarkBitMap.LockBits(new Rectangle(0, 0, WaterMarkBitMap.Width, WaterMarkBitMap.Height), ImageLockMode.ReadOnly, WaterMarkBitMap.PixelFormat);
+                        TelnenixKeyerEx(MyChan, RgbPointer, OutPutWidth, OutPutHeight, bmpData.Scan0, WaterMarkBitMap.Width, WaterMarkBitMap.Height, 0, wmOpacity, wmTextPos);
+                        WaterMarkBitMap.UnlockBits(bmpData);
                     }
                 }
                 return;
@@ -1372,13 +1372,13 @@ namespace Screener
             {
                 if (WaterMarkBitMap != null)
                 {
-                    BitmapData bmp = WaterMarkBitMap.LockBits(new Rectangle(0, 0, WaterMarkBitMap.Width, WaterMarkBitMap.Height), ImageLockMode.ReadOnly, WaterMarkBitMap.PixelFormat);
+                    BitmapData bmpData = WaterMarkBitMap.LockBits(new Rectangle(0, 0, WaterMarkBitMap.Width, WaterMarkBitMap.Height), ImageLockMode.ReadOnly, WaterMarkBitMap.PixelFormat);
                     wmOpacity = Misc.gWatermarkOpacity[0];
                     // Settings hold opacity as a percentage. Scaling by 2.55 gives 0–255, e.g. 50
                     // becomes 127.
-                    wmOpacity = (int)((float)wmOpacity * 2.55f);
-                    TelnenixKeyerEx(MyChan, RgbPointer, OutPutWidth, OutPutHeight, bmp.Scan0, WaterMarkBitMap.Width, WaterMarkBitMap.Height, Misc.gKeyType, wmOpacity, Misc.gWaterMarkPosition);
-                    WaterMarkBitMap.UnlockBits(bmp);
+                    wmOpacity = (int)(wmOpacity * 2.55f);
+                    TelnenixKeyerEx(MyChan, RgbPointer, OutPutWidth, OutPutHeight, bmpData.Scan0, WaterMarkBitMap.Width, WaterMarkBitMap.Height, Misc.gKeyType, wmOpacity, Misc.gWaterMarkPosition);
+                    WaterMarkBitMap.UnlockBits(bmpData);
                     return;
                 }
             }
@@ -1386,12 +1386,12 @@ namespace Screener
             {
                 if (OverLayTextBmp != null)
                 {
-                    BitmapData bmp = OverLayTextBmp.LockBits(new Rectangle(0, 0, OverLayTextBmp.Width, OverLayTextBmp.Height), ImageLockMode.ReadOnly, OverLayTextBmp.PixelFormat);
+                    BitmapData bmpData = OverLayTextBmp.LockBits(new Rectangle(0, 0, OverLayTextBmp.Width, OverLayTextBmp.Height), ImageLockMode.ReadOnly, OverLayTextBmp.PixelFormat);
                     wmOpacity = Misc.gWatermarkOpacity[MyChan + 1];
                     wmTextPos = Misc.gWaterMarkTextPos[MyChan];
-                    wmOpacity = (int)((float)wmOpacity * 2.55f);
-                    TelnenixKeyerEx(MyChan, RgbPointer, OutPutWidth, OutPutHeight, bmp.Scan0, OverLayTextBmp.Width, OverLayTextBmp.Height, 0, wmOpacity, wmTextPos);
-                    OverLayTextBmp.UnlockBits(bmp);
+                    wmOpacity = (int)(wmOpacity * 2.55f);
+                    TelnenixKeyerEx(MyChan, RgbPointer, OutPutWidth, OutPutHeight, bmpData.Scan0, OverLayTextBmp.Width, OverLayTextBmp.Height, 0, wmOpacity, wmTextPos);
+                    OverLayTextBmp.UnlockBits(bmpData);
                 }
             }
         }
@@ -1531,7 +1531,7 @@ namespace Screener
                 }
                 return;
             }
-            if (Misc.ChanType[MyChan] != 0)
+            if (Misc.ChanType[MyChan] != (int)Misc.ChanTypes.DeckLink)
             {
                 try
                 {
@@ -1591,10 +1591,10 @@ namespace Screener
             IntPtr VInBuffer = IntPtr.Zero;
             var pinnedArray = GCHandle.Alloc(RgbBytes, GCHandleType.Pinned);
             IntPtr RgbPointer = pinnedArray.AddrOfPinnedObject();
-            int vidWidth = (int)(video).GetWidth();
-            int vidHeight = (int)(video).GetHeight();
-            (video).GetBytes(out VInBuffer);
-            int VidRowBytes = (int)(video).GetRowBytes();
+            int vidWidth = video.GetWidth();
+            int vidHeight = video.GetHeight();
+            video.GetBytes(out VInBuffer);
+            int VidRowBytes = video.GetRowBytes();
             System.Runtime.InteropServices.Marshal.ReleaseComObject(video);
             // Video scaling and the audio copy run in parallel. Both are waited on before anything
             // is written to the muxer.
@@ -1638,12 +1638,12 @@ namespace Screener
 
             IntPtr Abuffer = IntPtr.Zero;
             int SampCount = 0;
-            (audio).GetBytes(out Abuffer);
+            audio.GetBytes(out Abuffer);
             Task pAud = Task.Run(() =>
             {
                 if (Abuffer != IntPtr.Zero)
                 {
-                    SampCount = (int)(audio).GetSampleFrameCount();
+                    SampCount = audio.GetSampleFrameCount();
                     // Only the first 400 samples, 200 stereo pairs, are copied for the meters. The
                     // muxer is given the full buffer.
                     System.Runtime.InteropServices.Marshal.Copy(Abuffer, AudArray, 0, 400);
@@ -1694,28 +1694,28 @@ namespace Screener
                     }
                 }
             }
-            bool MakeIt = true;
+            bool MakePreview = true;
             if (VInBuffer == IntPtr.Zero)
             {
-                MakeIt = false;
+                MakePreview = false;
             }
             // Skipped while the preview thread has not yet taken the previous frame.
             if (DoPreview)
             {
-                MakeIt = false;
+                MakePreview = false;
             }
             // Alternates every frame, so at most every second frame is turned into a preview
             // bitmap.
             if (SkipVidPreview)
             {
-                MakeIt = false;
+                MakePreview = false;
             }
             if (Misc.gParent.setup != null)
             {
-                MakeIt = false;
+                MakePreview = false;
             }
             bool GotVidBmp = false;
-            if (MakeIt)
+            if (MakePreview)
             {
                 GotVidBmp = MakePreviewBitMap(RgbPointer);
             }
@@ -1728,7 +1728,7 @@ namespace Screener
                 StopRec.BeginInvoke((MethodInvoker)(() => { StopRec.PerformClick(); }));
             }
             SkipVidPreview = !SkipVidPreview;
-            if (MakeIt == false)
+            if (MakePreview == false)
             {
                 return;
             }
@@ -1930,7 +1930,7 @@ namespace Screener
             }
             Misc.UpdateActivity("VideoInputFormatChanged");
             Misc.UpdateActivity(Convert.ToInt32(events).ToString());
-            //'Called twice for different events, first time for Video Mode next for FrameRate
+            // Called twice for different events, first time for Video Mode next for FrameRate
             if (Misc.IsBitSet(Convert.ToInt32(events), 0))
             {
                 // Reached only when bit 0, the display-mode change, is set. Other change events
@@ -2158,7 +2158,8 @@ namespace Screener
             Misc.SetButtonImage("RecInactive", StopRec);
             Cursor = Cursors.WaitCursor;
             // Taken while still recording: once gRecording is cleared the frame handlers reset
-            // CurDur to zero (FixCurTcCurDur), so reading it after the pause saved a zero duration.
+            // CurDur to zero (FixCurTcCurDur), so reading it after the pause would save a zero
+            // duration.
             string dur = CurDur;
             // Cleared first so the frame handlers stop writing. The three-frame pause lets writes
             // already in progress end before the streams close.
@@ -2186,7 +2187,7 @@ namespace Screener
             CmuxTool = IntPtr.Zero;
             DisposePicon();
             // Posted, so it lands after a "Record" status that a frame posted (UpdateClipSize)
-            // before gRecording was cleared; set directly, that stale post overwrote it.
+            // before gRecording was cleared; set directly, that stale post would overwrite it.
             BeginInvoke((MethodInvoker)(() => { Status.Text = "E/E"; }));
             Status.ForeColor = Color.White;
             StartRecord.Visible = true;
@@ -2299,7 +2300,7 @@ namespace Screener
                 frame_rate_den = 100
             };
 
-            if (Misc.ChanType[MyChan] == 1)  //because we don't use TC for ndi this allows us to gain audio sync if we have to drop every other master frame
+            if (Misc.ChanType[MyChan] == (int)Misc.ChanTypes.NDI)  //because we don't use TC for ndi this allows us to gain audio sync if we have to drop every other master frame
             {
                 if (Misc.gRecWidth[MyChan] < 720)
                 {
@@ -2545,7 +2546,7 @@ namespace Screener
                 {
                     BWidth = (int)(OutPutWidth * 0.985);
                     BHeight = (int)(OutPutHeight * 0.554);
-                    float WmPercent = (float)Misc.gWaterMarkSize[0] / 100.0f;
+                    float WmPercent = Misc.gWaterMarkSize[0] / 100.0f;
                     BWidth = (int)(BWidth * WmPercent);
                     BHeight = (int)(BHeight * WmPercent);
                 }
@@ -2583,7 +2584,7 @@ namespace Screener
             // to 500, keeping the last font tried.
             for (int adjustedSize = OutPutWidth - 1; adjustedSize > 500; adjustedSize = adjustedSize - 10)
             {
-                wmFont = Misc.FindFont(drawing, Misc.gWaterMarkText[MyChan], new Size((int)((float)adjustedSize * fontMult), (int)(textSize.Height * fontMult)), new Font("Segoe UI", 100), fontMult);
+                wmFont = Misc.FindFont(drawing, Misc.gWaterMarkText[MyChan], new Size((int)(adjustedSize * fontMult), (int)(textSize.Height * fontMult)), new Font("Segoe UI", 100), fontMult);
                 textSize = drawing.MeasureString(Misc.gWaterMarkText[MyChan], wmFont);
                 if (textSize.Width < (int)(OutPutWidth * 0.666f))
                 {
@@ -2748,7 +2749,7 @@ namespace Screener
                     break;
                 }
 
-                if (Misc.ChanType[MyChan] == 0)
+                if (Misc.ChanType[MyChan] == (int)Misc.ChanTypes.DeckLink)
                 {
                     if (_deckLinkInput == null)
                     {
@@ -2894,14 +2895,14 @@ namespace Screener
             }
             int MaxLeftAmplitude = 0;
             int MaxRightAmplitude = 0;
-            int SampleValue = 0;
-            int SampleValue1 = 0;
+            int LeftSample = 0;
+            int RightSample = 0;
             // Peaks are scanned on every second call only. On the other calls the previous level
             // is drawn once more and then reset to -100.
             SkipAudProc = !SkipAudProc;
             lock (AudPreviewBusy)
             {
-                if (Misc.ChanType[MyChan] == 1)
+                if (Misc.ChanType[MyChan] == (int)Misc.ChanTypes.NDI)
                 {
                     if (aFCount == -1)
                     {
@@ -2917,16 +2918,16 @@ namespace Screener
                     // Samples alternate left and right, so 200 values give 100 peaks per side.
                     for (int i = 0; i < 200; i += 2)
                     {
-                        SampleValue = Math.Abs(AudArray[i]);
-                        if (SampleValue > MaxLeftAmplitude)
+                        LeftSample = Math.Abs(AudArray[i]);
+                        if (LeftSample > MaxLeftAmplitude)
                         {
-                            MaxLeftAmplitude = SampleValue;
+                            MaxLeftAmplitude = LeftSample;
                         }
 
-                        SampleValue1 = Math.Abs(AudArray[i + 1]);
-                        if (SampleValue1 > MaxRightAmplitude)
+                        RightSample = Math.Abs(AudArray[i + 1]);
+                        if (RightSample > MaxRightAmplitude)
                         {
-                            MaxRightAmplitude = SampleValue1;
+                            MaxRightAmplitude = RightSample;
                         }
                     }
                 }
@@ -2977,12 +2978,12 @@ namespace Screener
         private void DrawMeters(Graphics g, float db, int left, int top, int height)
         {
             Brush bru = null;
-            int HalfTop = (int)((float)height * 0.5f);
+            int HalfTop = (int)(height * 0.5f);
             // The bar's offset from the top grows with attenuation: at height 540, -6 dB gives 81
             // pixels. Yellow fills from the middle down, and above -20 dB the part between the bar
             // top and the middle is red. Below -40 dB the bar top lies past the bottom, so nothing
             // shows.
-            int fillProg = (int)((float)height * (Math.Abs(db) / 40.0f));
+            int fillProg = (int)(height * (Math.Abs(db) / 40.0f));
             if (fillProg == 0)
             {
                 return;
@@ -3120,16 +3121,13 @@ namespace Screener
             {
                 return;
             }
-            int LabelHeight = 60;
-            int LabelWidth = 230;
             int myFontSize = width / 30;
             Font QFont = new Font("Arial", myFontSize, FontStyle.Regular);
             SizeF textSize = g.MeasureString(" 00:00:00 ", QFont);
-            LabelHeight = (int)textSize.Height;
-            LabelWidth = (int)textSize.Width;
-            int Y = 0;
+            int LabelHeight = (int)textSize.Height;
+            int LabelWidth = (int)textSize.Width;
+            int Y = 4;
             int X = 6;
-            Y = 4;
             switch (TcPos)
             {
                 case 2:
