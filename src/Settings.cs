@@ -308,10 +308,10 @@ namespace Screener
             if (String.IsNullOrEmpty(msg)) { return false; }
             if (String.IsNullOrEmpty(tag)) { return false; }
 
-            string r = Misc.ParseXmlTag(tag, msg);
-            if (String.IsNullOrEmpty(r)) return false;
+            string tagValue = Misc.ParseXmlTag(tag, msg);
+            if (String.IsNullOrEmpty(tagValue)) return false;
             bool val = false;
-            if (r == "1") val = true;
+            if (tagValue == "1") val = true;
             if (val == setting) return false;
             setting = val;
             return true;
@@ -322,9 +322,9 @@ namespace Screener
             if (String.IsNullOrEmpty(msg)) { return false; }
             if (String.IsNullOrEmpty(tag)) { return false; }
 
-            string r = Misc.ParseXmlTag(tag, msg);
-            if (String.IsNullOrEmpty(r)) return false;
-            int val = Misc.ValInt(r);
+            string tagValue = Misc.ParseXmlTag(tag, msg);
+            if (String.IsNullOrEmpty(tagValue)) return false;
+            int val = Misc.ValInt(tagValue);
             if (val == variable) return false;
             variable = val;
             return true;
@@ -335,10 +335,10 @@ namespace Screener
             if (String.IsNullOrEmpty(msg)) { return false; }
             if (String.IsNullOrEmpty(tag)) { return false; }
 
-            string r = Misc.ParseXmlTag(tag, msg);
-            if (String.IsNullOrEmpty(r)) return false;
-            if (string.Compare(variable, r) == 0) return false;
-            variable = r;
+            string tagValue = Misc.ParseXmlTag(tag, msg);
+            if (String.IsNullOrEmpty(tagValue)) return false;
+            if (string.Compare(variable, tagValue) == 0) return false;
+            variable = tagValue;
             return true;
         }
 
@@ -375,11 +375,10 @@ namespace Screener
                 }
             }
             
-            int temp = -1;
-            if (SetIntVariable("<KeyType>", ref temp, msg)) change = true;
-            if (temp != -1)  Misc.gKeyType = temp;
+            int keyType = -1;
+            if (SetIntVariable("<KeyType>", ref keyType, msg)) change = true;
+            if (keyType != -1)  Misc.gKeyType = keyType;
 
-            temp = -1;
             if (SetIntVariable("<TcBurnIn1>", ref Misc.gTcBurnIn[0], msg)) change = true;
             if (SetIntVariable("<TcBurnIn2>", ref Misc.gTcBurnIn[1], msg)) change = true;
             if (SetIntVariable("<TcBurnInPos1>", ref Misc.gTcBurnInPos[0], msg)) change = true;
@@ -431,17 +430,17 @@ namespace Screener
             Section = Misc.ParseXmlTag("<Rec1BMDDisplayMode>", msg);
             if (!String.IsNullOrEmpty(Section))
             {
-                _BMDDisplayMode temp1 = Misc.gBMDDisplayMode[0];
-                Misc.gBMDDisplayMode[0] = GetSettingsBmdDisplayMode1(Section);
-                if (temp1 != Misc.gBMDDisplayMode[0]) ReStartDeckLink = true;
+                _BMDDisplayMode OldMode0 = Misc.gBMDDisplayMode[0];
+                Misc.gBMDDisplayMode[0] = ParseBmdDisplayMode(Section);
+                if (OldMode0 != Misc.gBMDDisplayMode[0]) ReStartDeckLink = true;
             }
 
             Section = Misc.ParseXmlTag("<Rec2BMDDisplayMode>", msg);
             if (!String.IsNullOrEmpty(Section))
             {
-                _BMDDisplayMode temp2 = Misc.gBMDDisplayMode[1];
-                Misc.gBMDDisplayMode[1] = GetSettingsBmdDisplayMode1(Section);
-                if (temp2 != Misc.gBMDDisplayMode[1]) { ReStartDeckLink = true; change = true; }
+                _BMDDisplayMode OldMode1 = Misc.gBMDDisplayMode[1];
+                Misc.gBMDDisplayMode[1] = ParseBmdDisplayMode(Section);
+                if (OldMode1 != Misc.gBMDDisplayMode[1]) { ReStartDeckLink = true; change = true; }
             }
 
             if (IntString2Bool("<WMFullFrame>", ref Misc.gFillFrame, msg)) change = true;
@@ -464,25 +463,25 @@ namespace Screener
 
             if (SetIntVariable("<ChanType0>", ref Misc.ChanType[0], msg))
             {
-                if (Misc.ChanType[0] < 0 || Misc.ChanType[0] > 2) Misc.ChanType[0] = 0;
+                if (Misc.ChanType[0] < 0 || Misc.ChanType[0] > (int)Misc.ChanTypes.SRT) Misc.ChanType[0] = (int)Misc.ChanTypes.DeckLink;
                 change = true;
-                if (Misc.ChanType[0] == 0) ReStartDeckLink = true;
-                if (Misc.ChanType[0] == 1) RestartNdi = Misc.SetBit(RestartNdi, 0);
+                if (Misc.ChanType[0] == (int)Misc.ChanTypes.DeckLink) ReStartDeckLink = true;
+                if (Misc.ChanType[0] == (int)Misc.ChanTypes.NDI) RestartNdi = Misc.SetBit(RestartNdi, 0);
             }
 
             if (SetIntVariable("<ChanType1>", ref Misc.ChanType[1], msg))
             {
-                if (Misc.ChanType[1] < 0 || Misc.ChanType[1] > 2) Misc.ChanType[1] = 0;
+                if (Misc.ChanType[1] < 0 || Misc.ChanType[1] > (int)Misc.ChanTypes.SRT) Misc.ChanType[1] = (int)Misc.ChanTypes.DeckLink;
                 change = true;
-                if (Misc.ChanType[1] == 0) ReStartDeckLink = true;
-                if (Misc.ChanType[1] == 1) RestartNdi = Misc.SetBit(RestartNdi, 1);
+                if (Misc.ChanType[1] == (int)Misc.ChanTypes.DeckLink) ReStartDeckLink = true;
+                if (Misc.ChanType[1] == (int)Misc.ChanTypes.NDI) RestartNdi = Misc.SetBit(RestartNdi, 1);
             }
 
             if (SetStringVariable("<NDISource0>", ref Misc.gNDISourceName[0], msg))
-                if (Misc.ChanType[0] == 1) { RestartNdi = Misc.SetBit(RestartNdi, 0); change = true; }
+                if (Misc.ChanType[0] == (int)Misc.ChanTypes.NDI) { RestartNdi = Misc.SetBit(RestartNdi, 0); change = true; }
 
             if (SetStringVariable("<NDISource1>", ref Misc.gNDISourceName[1], msg))
-                if (Misc.ChanType[1] == 1) { RestartNdi = Misc.SetBit(RestartNdi, 1); change = true; }
+                if (Misc.ChanType[1] == (int)Misc.ChanTypes.NDI) { RestartNdi = Misc.SetBit(RestartNdi, 1); change = true; }
 
             if (ReStartDeckLink) { RestartNdi = 0; change = true; }
 
@@ -497,12 +496,12 @@ namespace Screener
             return ret;
         }
 
-        private static string GetSettingsString(XElement temp, string Section)
+        private static string GetSettingsString(XElement settings, string Section)
         {
             string ret = "";
             try
             {
-                ret = temp.Element(Section).Value;
+                ret = settings.Element(Section).Value;
             }
             catch
             {
@@ -511,12 +510,12 @@ namespace Screener
             return ret;
         }
 
-        private static bool GetSettingsBool(XElement temp, string Section)
+        private static bool GetSettingsBool(XElement settings, string Section)
         {
             bool ret = false;
             try
             {
-                ret = (temp.Element(Section).Value == "1");
+                ret = (settings.Element(Section).Value == "1");
             }
             catch
             {
@@ -525,12 +524,12 @@ namespace Screener
             return ret;
         }
 
-        private static int GetSettingsInt32(XElement temp, string Section)
+        private static int GetSettingsInt32(XElement settings, string Section)
         {
             int ret = 0;
             try
             {
-                ret = Convert.ToInt32(temp.Element(Section).Value);
+                ret = Convert.ToInt32(settings.Element(Section).Value);
             }
             catch
             {
@@ -538,22 +537,21 @@ namespace Screener
             }
             return ret;
         }
-        private static _BMDDisplayMode GetSettingsBmdDisplayMode(XElement temp, string Section)
+        private static _BMDDisplayMode GetSettingsBmdDisplayMode(XElement settings, string Section)
         {
-            string ret = "";
             _BMDDisplayMode mode;
             try
             {
-                ret = temp.Element(Section).Value;
-                if (ret == _BMDDisplayMode.bmdModeHD1080i5994.ToString()) mode = _BMDDisplayMode.bmdModeHD1080i5994;
-                else if (ret == _BMDDisplayMode.bmdModeHD720p5994.ToString()) mode = _BMDDisplayMode.bmdModeHD720p5994;
-                else if (ret == _BMDDisplayMode.bmdModeHD1080i50.ToString()) mode = _BMDDisplayMode.bmdModeHD1080i50;
-                else if (ret == _BMDDisplayMode.bmdModeHD720p50.ToString()) mode = _BMDDisplayMode.bmdModeHD720p50;
-                else if (ret == _BMDDisplayMode.bmdModeHD1080p2997.ToString()) mode = _BMDDisplayMode.bmdModeHD1080p2997;
-                else if (ret == _BMDDisplayMode.bmdModeHD1080p25.ToString()) mode = _BMDDisplayMode.bmdModeHD1080p25;
-                else if (ret == _BMDDisplayMode.bmdModeHD1080p2398.ToString()) mode = _BMDDisplayMode.bmdModeHD1080p2398;
-                else if (ret == _BMDDisplayMode.bmdModeHD1080p5994.ToString()) mode = _BMDDisplayMode.bmdModeHD1080p5994;
-                else if (ret == _BMDDisplayMode.bmdModeHD1080p50.ToString()) mode = _BMDDisplayMode.bmdModeHD1080p50;
+                string modeName = settings.Element(Section).Value;
+                if (modeName == _BMDDisplayMode.bmdModeHD1080i5994.ToString()) mode = _BMDDisplayMode.bmdModeHD1080i5994;
+                else if (modeName == _BMDDisplayMode.bmdModeHD720p5994.ToString()) mode = _BMDDisplayMode.bmdModeHD720p5994;
+                else if (modeName == _BMDDisplayMode.bmdModeHD1080i50.ToString()) mode = _BMDDisplayMode.bmdModeHD1080i50;
+                else if (modeName == _BMDDisplayMode.bmdModeHD720p50.ToString()) mode = _BMDDisplayMode.bmdModeHD720p50;
+                else if (modeName == _BMDDisplayMode.bmdModeHD1080p2997.ToString()) mode = _BMDDisplayMode.bmdModeHD1080p2997;
+                else if (modeName == _BMDDisplayMode.bmdModeHD1080p25.ToString()) mode = _BMDDisplayMode.bmdModeHD1080p25;
+                else if (modeName == _BMDDisplayMode.bmdModeHD1080p2398.ToString()) mode = _BMDDisplayMode.bmdModeHD1080p2398;
+                else if (modeName == _BMDDisplayMode.bmdModeHD1080p5994.ToString()) mode = _BMDDisplayMode.bmdModeHD1080p5994;
+                else if (modeName == _BMDDisplayMode.bmdModeHD1080p50.ToString()) mode = _BMDDisplayMode.bmdModeHD1080p50;
                 else return _BMDDisplayMode.bmdModeHD1080i5994;
             }
             catch
@@ -562,20 +560,20 @@ namespace Screener
             }
             return mode;
         }
-        private static _BMDDisplayMode GetSettingsBmdDisplayMode1(string test)
+        private static _BMDDisplayMode ParseBmdDisplayMode(string modeName)
         {
             _BMDDisplayMode mode;
             try
             {
-                if (test == _BMDDisplayMode.bmdModeHD1080i5994.ToString()) mode = _BMDDisplayMode.bmdModeHD1080i5994;
-                else if (test == _BMDDisplayMode.bmdModeHD720p5994.ToString()) mode = _BMDDisplayMode.bmdModeHD720p5994;
-                else if (test == _BMDDisplayMode.bmdModeHD1080i50.ToString()) mode = _BMDDisplayMode.bmdModeHD1080i50;
-                else if (test == _BMDDisplayMode.bmdModeHD720p50.ToString()) mode = _BMDDisplayMode.bmdModeHD720p50;
-                else if (test == _BMDDisplayMode.bmdModeHD1080p2997.ToString()) mode = _BMDDisplayMode.bmdModeHD1080p2997;
-                else if (test == _BMDDisplayMode.bmdModeHD1080p25.ToString()) mode = _BMDDisplayMode.bmdModeHD1080p25;
-                else if (test == _BMDDisplayMode.bmdModeHD1080p2398.ToString()) mode = _BMDDisplayMode.bmdModeHD1080p2398;
-                else if (test == _BMDDisplayMode.bmdModeHD1080p5994.ToString()) mode = _BMDDisplayMode.bmdModeHD1080p5994;
-                else if (test == _BMDDisplayMode.bmdModeHD1080p50.ToString()) mode = _BMDDisplayMode.bmdModeHD1080p50;
+                if (modeName == _BMDDisplayMode.bmdModeHD1080i5994.ToString()) mode = _BMDDisplayMode.bmdModeHD1080i5994;
+                else if (modeName == _BMDDisplayMode.bmdModeHD720p5994.ToString()) mode = _BMDDisplayMode.bmdModeHD720p5994;
+                else if (modeName == _BMDDisplayMode.bmdModeHD1080i50.ToString()) mode = _BMDDisplayMode.bmdModeHD1080i50;
+                else if (modeName == _BMDDisplayMode.bmdModeHD720p50.ToString()) mode = _BMDDisplayMode.bmdModeHD720p50;
+                else if (modeName == _BMDDisplayMode.bmdModeHD1080p2997.ToString()) mode = _BMDDisplayMode.bmdModeHD1080p2997;
+                else if (modeName == _BMDDisplayMode.bmdModeHD1080p25.ToString()) mode = _BMDDisplayMode.bmdModeHD1080p25;
+                else if (modeName == _BMDDisplayMode.bmdModeHD1080p2398.ToString()) mode = _BMDDisplayMode.bmdModeHD1080p2398;
+                else if (modeName == _BMDDisplayMode.bmdModeHD1080p5994.ToString()) mode = _BMDDisplayMode.bmdModeHD1080p5994;
+                else if (modeName == _BMDDisplayMode.bmdModeHD1080p50.ToString()) mode = _BMDDisplayMode.bmdModeHD1080p50;
                 else return _BMDDisplayMode.bmdModeHD1080i5994;
             }
             catch
@@ -585,12 +583,12 @@ namespace Screener
             return mode;
         }
 
-        private static float GetSettingsFloat(XElement temp, string Section)
+        private static float GetSettingsFloat(XElement settings, string Section)
         {
             float ret = 0.0F;
             try
             {
-                ret = (float)Convert.ToDouble(temp.Element(Section).Value);
+                ret = (float)Convert.ToDouble(settings.Element(Section).Value);
             }
             catch
             {
@@ -612,7 +610,6 @@ namespace Screener
                 }
                 catch { return; }
                 string Setting = "";
-                int Section = 0;
                 XElement mset;
                 try
                 {
@@ -626,8 +623,8 @@ namespace Screener
 
                 Misc.gPlayerResolution = GetSettingsInt32(mset, "PlayerResolution");
                 Misc.gShowNetDrives = GetSettingsBool(mset, "ShowNetDrives");
-                Section = GetSettingsInt32(mset, "SortIndex");
-                if (Section > 0) ClipListSort.SelectedIndex = Section;
+                int sortIndex = GetSettingsInt32(mset, "SortIndex");
+                if (sortIndex > 0) ClipListSort.SelectedIndex = sortIndex;
 
                 Misc.gRecWidth[0] = GetSettingsInt32(mset, "Rec1Width");
                 Misc.gRecHeight[0] = GetSettingsInt32(mset, "Rec1Height");
@@ -641,8 +638,8 @@ namespace Screener
 
                 for (int i = 0; i < Misc.gMaxChans; i++)
                 {
-                    if (Misc.ChanType[i] < 0) Misc.ChanType[i] = 0;
-                    if (Misc.ChanType[i] > 2) Misc.ChanType[i] = 0;
+                    if (Misc.ChanType[i] < 0) Misc.ChanType[i] = (int)Misc.ChanTypes.DeckLink;
+                    if (Misc.ChanType[i] > (int)Misc.ChanTypes.SRT) Misc.ChanType[i] = (int)Misc.ChanTypes.DeckLink;
                 }
 
                 Misc.gBMDDisplayMode[0] = GetSettingsBmdDisplayMode(mset, "Rec1BMDDisplayMode");
@@ -746,7 +743,6 @@ namespace Screener
             }
             catch { return; }
 
-            int Section = 0;
             XElement mset;
             try
             {
@@ -756,12 +752,12 @@ namespace Screener
 
             for (int i = 0; i < 3; i++)
             {
-                Section = GetSettingsInt32(mset, "ClipNameNumber" + i.ToString());
-                if (Section != 0)
+                int number = GetSettingsInt32(mset, "ClipNameNumber" + i.ToString());
+                if (number != 0)
                 {
-                    if (i == 0) Misc.gParent.FieldUpDown1.Value = Section;
-                    if (i == 1) Misc.gParent.FieldUpDown2.Value = Section;
-                    if (i == 2) Misc.gParent.FieldUpDown3.Value = Section;
+                    if (i == 0) Misc.gParent.FieldUpDown1.Value = number;
+                    if (i == 1) Misc.gParent.FieldUpDown2.Value = number;
+                    if (i == 2) Misc.gParent.FieldUpDown3.Value = number;
                 }
             }
 
