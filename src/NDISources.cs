@@ -64,16 +64,13 @@ namespace Screener
         }
 
         // This only returns NDI Sources that were found on the network
-        private static int CompareSources(string SourceName)
+        private static int FindSourceInList(string SourceName)
         {
-            int Index = 0;
-
             for (int i = 0; i < SourceList.Count; i++)
             {
                 if (Misc.Utf82String(SourceList[i].p_ndi_name, 0) == SourceName)
                 {
-                    Index = i;
-                    return Index;
+                    return i;
                 }
             }
             return -1;
@@ -82,7 +79,7 @@ namespace Screener
         {
             if (SourceList.Count > 0)
             {
-                int ix = CompareSources(SourceName);
+                int ix = FindSourceInList(SourceName);
                 if (ix > -1)
                 {
                     return ix;
@@ -100,7 +97,7 @@ namespace Screener
             }
             else
             {
-                return CompareSources(SourceName);
+                return FindSourceInList(SourceName);
             }
              
         }
@@ -129,7 +126,7 @@ namespace Screener
                 
 
             int sourceSizeInBytes = Marshal.SizeOf(typeof(NDIlib.source_t));
-            for (int i = 0; (ulong)i < SourceListCount; i++)
+            for (int i = 0; i < SourceListCount; i++)
             {
                 NDIlib.source_t src = (NDIlib.source_t)Marshal.PtrToStructure(IntPtr.Add(sourcePtr, i * sourceSizeInBytes), typeof(NDIlib.source_t));
                 if (!Misc.Utf82String(src.p_ndi_name, 0).Contains("(Remote Connection 1)")) { SourceList.Add(src); }
@@ -138,16 +135,16 @@ namespace Screener
 
         
 
-        public static void SetTallyIndicators(IntPtr _recvInstancePtr, bool onProgram, bool onPreview)
+        public static void SetTallyIndicators(IntPtr recvInstancePtr, bool onProgram, bool onPreview)
         {
-            if (_recvInstancePtr == System.IntPtr.Zero)
+            if (recvInstancePtr == System.IntPtr.Zero)
             { 
                 return;
             }
             NDIlib.tally_t state = new NDIlib.tally_t();
             state.on_program = onProgram;
             state.on_preview = onPreview;
-            NDIlib.recv_set_tally(_recvInstancePtr, ref state);
+            NDIlib.recv_set_tally(recvInstancePtr, ref state);
         }
     }
 }

@@ -22,7 +22,7 @@ namespace Screener
         private NDIlib.metadata_frame_t metaDataFrame;
         private NDIlib.audio_frame_v2_t audioFrame;
         private readonly NDIlib.video_frame_v2_t[] vFrame;
-        private int vFrameCount = 0;
+        private int vFrameIndex = 0;
         private int NumNdiClients = 0;
         public volatile bool ShutMeDown = false;
         private Bitmap SRemoteBmp;
@@ -60,7 +60,7 @@ namespace Screener
 
             MyChan = channum;
             IntPtr pSource_name;
-            if (MyChan < 2)
+            if (MyChan < Misc.gMaxChans)
             {
                 pSource_name = Misc.StringToUtf8(Misc.gChanName[MyChan]);
             }
@@ -147,10 +147,10 @@ namespace Screener
                 ScanType = NDIlib.frame_format_type_e.frame_format_type_progressive;
             }
 
-            vFrameCount++;
-            if (vFrameCount > vFrame.Length - 1)
+            vFrameIndex++;
+            if (vFrameIndex > vFrame.Length - 1)
             {
-                vFrameCount = 0;
+                vFrameIndex = 0;
             }
 
             if (SRemoteBmp != null)
@@ -160,29 +160,29 @@ namespace Screener
 
             SRemoteBmp = Misc.ResizeImageFast(bmp, 240, 135);
 
-            vFrame[vFrameCount].xres = SRemoteBmp.Width;
-            vFrame[vFrameCount].yres = SRemoteBmp.Height;
-            vFrame[vFrameCount].FourCC = NDIlib.FourCC_type_e.FourCC_type_BGRX;
+            vFrame[vFrameIndex].xres = SRemoteBmp.Width;
+            vFrame[vFrameIndex].yres = SRemoteBmp.Height;
+            vFrame[vFrameIndex].FourCC = NDIlib.FourCC_type_e.FourCC_type_BGRX;
             int roundFps = Misc.GetRoundedFps(fps);
-            vFrame[vFrameCount].frame_rate_N = roundFps * 1000;
-            if (height == 720) { vFrame[vFrameCount].frame_rate_N = vFrame[vFrameCount].frame_rate_N * 2; }
+            vFrame[vFrameIndex].frame_rate_N = roundFps * 1000;
+            if (height == 720) { vFrame[vFrameIndex].frame_rate_N = vFrame[vFrameIndex].frame_rate_N * 2; }
             int frame_rate_D = 1001;
             if (fps == (int)fps) { frame_rate_D = 1000; }
-            vFrame[vFrameCount].frame_rate_D = frame_rate_D;
-            vFrame[vFrameCount].picture_aspect_ratio = (float)16 / 9;
-            vFrame[vFrameCount].frame_format_type = ScanType;
-            vFrame[vFrameCount].timecode = NDIlib.send_timecode_synthesize;
+            vFrame[vFrameIndex].frame_rate_D = frame_rate_D;
+            vFrame[vFrameIndex].picture_aspect_ratio = (float)16 / 9;
+            vFrame[vFrameIndex].frame_format_type = ScanType;
+            vFrame[vFrameIndex].timecode = NDIlib.send_timecode_synthesize;
 
             // lock the bitmap data
             Rectangle rectForVideo = new Rectangle(0, 0, SRemoteBmp.Width, SRemoteBmp.Height);
             System.Drawing.Imaging.BitmapData bmpDataVideo = SRemoteBmp.LockBits(rectForVideo, System.Drawing.Imaging.ImageLockMode.ReadWrite, System.Drawing.Imaging.PixelFormat.Format32bppPArgb);
-            vFrame[vFrameCount].p_data = bmpDataVideo.Scan0;
-            vFrame[vFrameCount].line_stride_in_bytes = vFrame[vFrameCount].xres * 4;
+            vFrame[vFrameIndex].p_data = bmpDataVideo.Scan0;
+            vFrame[vFrameIndex].line_stride_in_bytes = vFrame[vFrameIndex].xres * 4;
             bool Paused = Misc.gParent.Rec[MyChan].PauseRec;
             string xmlClipInfo = "<ClipName>" + Misc.gCurrentFileName[MyChan] + "</ClipName><LTC>" + Misc.gParent.Rec[MyChan].myLtc + "</LTC><Duration>" + Misc.gParent.Rec[MyChan].CurDur + "</Duration><Paused>" + Paused.ToString() + "</Paused>";
-            vFrame[vFrameCount].p_metadata = Misc.StringToUtf8(xmlClipInfo);
-            NDIlib.send_send_video_v2(sendInstancePtr, ref vFrame[vFrameCount]);
-            Marshal.FreeHGlobal(vFrame[vFrameCount].p_metadata);
+            vFrame[vFrameIndex].p_metadata = Misc.StringToUtf8(xmlClipInfo);
+            NDIlib.send_send_video_v2(sendInstancePtr, ref vFrame[vFrameIndex]);
+            Marshal.FreeHGlobal(vFrame[vFrameIndex].p_metadata);
 
 
             SRemoteBmp.UnlockBits(bmpDataVideo);
@@ -386,7 +386,7 @@ namespace Screener
                         {
                             if (Misc.gParent.Rec[i] != null)
                             {
-                                Misc.gParent.Rec[i].NdiSender?.UpdateStorage4Remote(); ;
+                                Misc.gParent.Rec[i].NdiSender?.UpdateStorage4Remote();
                             }
                         }
                     }
