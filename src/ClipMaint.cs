@@ -79,16 +79,15 @@ namespace Screener
             Enabled = true;
             try
             {
-                var text1 = "";
                 // SelectedRows[0] throws when the main form has no selected row; the empty catch
                 // then leaves this dialog with no selection.
                 var index = parent.ClipListDG.SelectedRows[0].Index;
                 if (index > -1)
                 {
-                    text1 = Misc.GetClipNameFromDG(parent.ClipListDG, index);
-                    if (!string.IsNullOrEmpty(text1))
+                    var clipName = Misc.GetClipNameFromDG(parent.ClipListDG, index);
+                    if (!string.IsNullOrEmpty(clipName))
                     {
-                        index = Misc.FindClipInDG(this.ClipListDG, text1);
+                        index = Misc.FindClipInDG(this.ClipListDG, clipName);
                         Misc.DGSelectItem(this.ClipListDG, index);
                     }
                 }
@@ -161,40 +160,34 @@ namespace Screener
             {
                 return;
             }
-            var text1 = "";
-            var text2 = "";
             Cursor = Cursors.WaitCursor;
             ClipListDG.Enabled = false;
             HideListDG.Enabled = false;
             foreach (DataGridViewRow dataGridViewRow in ClipListDG.SelectedRows)
             {
-                var num1 = dataGridViewRow.Index;
-                text2 = Misc.GetClipNameFromDG(this.ClipListDG, num1);
-                if (!string.IsNullOrEmpty(text2) && !Misc.IsFileNameInRecord(text2))
+                var index = dataGridViewRow.Index;
+                var clipName = Misc.GetClipNameFromDG(this.ClipListDG, index);
+                if (!string.IsNullOrEmpty(clipName) && !Misc.IsFileNameInRecord(clipName))
                 {
-                    text1 = Misc.gStorageRoot + text2;
-                    if (File.Exists(text1))
+                    var path = Misc.gStorageRoot + clipName;
+                    if (File.Exists(path))
                     {
-                        var text3 = VLcPlayer.ClipName;
-                        var text4 = text1;
-                        var text5 = Misc.ClearExt(text3);
-                        var text6 = Misc.ClearExt(text4);
-                        if (text5 == text6)
+                        if (Misc.ClearExt(VLcPlayer.ClipName) == Misc.ClearExt(path))
                         {
                             // Compares names without extensions, so a clip that is loaded in the
                             // player is ejected before its files are renamed.
                             parent.EjectPlayer(true);
                         }
 
-                        ClipList.Hide(text2);
-                        // After this rename text1 still holds the original path, so the Replace
+                        ClipList.Hide(clipName);
+                        // After this rename path still names the unhidden .mp4, so the Replace
                         // calls below build the sibling names, e.g. "a.mp4" -> "a.jpg" -> "a.xml",
                         // each gaining ".hidden".
-                        Misc.gFiles.RenameFile(text1, text1 + ".hidden");
-                        text1 = text1.Replace(".mp4", ".jpg");
-                        Misc.gFiles.RenameFile(text1, text1 + ".hidden");
-                        text1 = text1.Replace(".jpg", ".xml");
-                        Misc.gFiles.RenameFile(text1, text1 + ".hidden");
+                        Misc.gFiles.RenameFile(path, path + ".hidden");
+                        path = path.Replace(".mp4", ".jpg");
+                        Misc.gFiles.RenameFile(path, path + ".hidden");
+                        path = path.Replace(".jpg", ".xml");
+                        Misc.gFiles.RenameFile(path, path + ".hidden");
                     }
                 }
             }
@@ -211,27 +204,25 @@ namespace Screener
         private void FromHideClick(object sender, EventArgs e)
         {
             Cursor = Cursors.WaitCursor;
-            var text1 = "";
-            var text2 = "";
             ClipListDG.Enabled = false;
             HideListDG.Enabled = false;
             foreach (DataGridViewRow dataGridViewRow in HideListDG.SelectedRows)
             {
-                var num1 = dataGridViewRow.Index;
-                text2 = Misc.GetClipNameFromDG(this.HideListDG, num1);
-                if (!string.IsNullOrEmpty(text2) && !Misc.IsFileNameInRecord(text2))
+                var index = dataGridViewRow.Index;
+                var clipName = Misc.GetClipNameFromDG(this.HideListDG, index);
+                if (!string.IsNullOrEmpty(clipName) && !Misc.IsFileNameInRecord(clipName))
                 {
-                    text1 = Misc.gStorageRoot + text2;
-                    if (File.Exists(text1))
+                    var path = Misc.gStorageRoot + clipName;
+                    if (File.Exists(path))
                     {
-                        ClipList.UnHide(text2);
+                        ClipList.UnHide(clipName);
                         // Here the names arrive with ".hidden"; removing it restores all three
                         // files, e.g. "a.jpg.hidden" -> "a.jpg".
-                        Misc.gFiles.RenameFile(text1, text1.Replace(".hidden", ""));
-                        text1 = text1.Replace(".mp4", ".jpg");
-                        Misc.gFiles.RenameFile(text1, text1.Replace(".hidden", ""));
-                        text1 = text1.Replace(".jpg", ".xml");
-                        Misc.gFiles.RenameFile(text1, text1.Replace(".hidden", ""));
+                        Misc.gFiles.RenameFile(path, path.Replace(".hidden", ""));
+                        path = path.Replace(".mp4", ".jpg");
+                        Misc.gFiles.RenameFile(path, path.Replace(".hidden", ""));
+                        path = path.Replace(".jpg", ".xml");
+                        Misc.gFiles.RenameFile(path, path.Replace(".hidden", ""));
                     }
                 }
             }
@@ -263,9 +254,9 @@ namespace Screener
             {
                 return;
             }
-            var dialogResult1 = MessageBox.Show("Delete Selected Clip(s)?", "Screener", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
+            var answer = MessageBox.Show("Delete Selected Clip(s)?", "Screener", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
             Application.DoEvents();
-            if (dialogResult1 != DialogResult.Yes) return;
+            if (answer != DialogResult.Yes) return;
             Cursor = Cursors.WaitCursor;
             var clipname = "";
             foreach (DataGridViewRow dataGridViewRow in HideListDG.SelectedRows)
@@ -280,9 +271,9 @@ namespace Screener
                         // The task is awaited before the next row is handled, so the shared
                         // captured clipname still holds this row's path when DeleteClipWork runs,
                         // and clips are recycled one at a time.
-                        var task1 = Task.Run((Action)(() => DeleteClipWork(clipname)));
+                        var deleteTask = Task.Run(() => DeleteClipWork(clipname));
                         Thread.Sleep(100);
-                        task1.Wait();
+                        deleteTask.Wait();
                     }
                 }
             }
@@ -291,12 +282,12 @@ namespace Screener
             // one.
             HideListDG.Rows.Clear();
             DeleteClip.Visible = false;
-            var task2 = Task.Run((Action)(() =>
+            var scanTask = Task.Run(() =>
             {
                 Misc.gParent.GetDaClips();
-            }));
+            });
             Thread.Sleep(100);
-            task2.Wait();
+            scanTask.Wait();
             Cursor = Cursors.Default;
             FillClipDGs();
         }
@@ -315,48 +306,48 @@ namespace Screener
 
         private void ButtonPaint(object sender, PaintEventArgs e)
         {
-            var button1 = (Button)sender;
+            var button = (Button)sender;
             // Tag holds the drawing state: 0 normal, 1 hover, 2 pressed. Tag is null before the
             // first mouse event, and Convert.ToInt32(null) returns 0.
-            Misc.DrawDefaultButton((Button)sender, e.Graphics, button1.Text, Convert.ToInt32(button1.Tag), button1.Font);
+            Misc.DrawDefaultButton(button, e.Graphics, button.Text, Convert.ToInt32(button.Tag), button.Font);
         }
 
         private void ButtonMouseEnter(object sender, EventArgs e)
         {
-            var button1 = (Button)sender;
-            button1.Tag = 1;
-            button1.Invalidate();
+            var button = (Button)sender;
+            button.Tag = 1;
+            button.Invalidate();
         }
 
         private void ButtonMouseLeave(object sender, EventArgs e)
         {
-            var button1 = (Button)sender;
-            button1.Tag = 0;
-            button1.Invalidate();
+            var button = (Button)sender;
+            button.Tag = 0;
+            button.Invalidate();
         }
 
         private void ButtonMouseDown(object sender, MouseEventArgs e)
         {
-            var button1 = (Button)sender;
-            button1.Tag = 2;
-            button1.Invalidate();
+            var button = (Button)sender;
+            button.Tag = 2;
+            button.Invalidate();
         }
 
         private void ButtonMouseUp(object sender, MouseEventArgs e)
         {
-            var button1 = (Button)sender;
-            button1.Tag = 1;
-            button1.Invalidate();
+            var button = (Button)sender;
+            button.Tag = 1;
+            button.Invalidate();
         }
 
         private static void DeleteClipWork(string filename)
         {
             // Drops the ".hidden" marker so the names of the video, metadata and thumbnail can all
             // be built from one base.
-            var text1 = Misc.ClearExt(filename).Replace(".hidden", "");
-            Misc.DeleteFileRecycle(text1 + ".mp4.hidden");
-            Misc.DeleteFileRecycle(text1 + ".xml.hidden");
-            Misc.DeleteFileRecycle(text1 + ".jpg.hidden");
+            var basePath = Misc.ClearExt(filename).Replace(".hidden", "");
+            Misc.DeleteFileRecycle(basePath + ".mp4.hidden");
+            Misc.DeleteFileRecycle(basePath + ".xml.hidden");
+            Misc.DeleteFileRecycle(basePath + ".jpg.hidden");
         }
 
         private void HideListDGMouseDown(object sender, MouseEventArgs e)
