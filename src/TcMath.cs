@@ -59,35 +59,31 @@ namespace Screener
 			}
 		}
 
-		private static string FormatTc(string Temp)
+		private static string FormatTc(string digits)
 		{
 			string H;
 			string M;
 			string S;
 			string F;
-			string MyTemp;
-			H = Temp.Substring(0, 2);
-			M = Temp.Substring(2, 2);
-			S = Temp.Substring(4, 2);
-			F = Temp.Substring(6, 2);
-			MyTemp = H + ":" + M + ":" + S + FCodeSep + F;
-			return MyTemp;
+			H = digits.Substring(0, 2);
+			M = digits.Substring(2, 2);
+			S = digits.Substring(4, 2);
+			F = digits.Substring(6, 2);
+			return H + ":" + M + ":" + S + FCodeSep + F;
 		}
 
-		private static string FormatTcEx(string Temp, string sep)
+		private static string FormatTcEx(string digits, string sep)
 		{
 			string H;
 			string M;
 			string S;
 			string F;
-			string MyTemp;
-			H = Temp.Substring(0, 2);
-			M = Temp.Substring(2, 2);
-			S = Temp.Substring(4, 2);
-			F = Temp.Substring(6, 2);
+			H = digits.Substring(0, 2);
+			M = digits.Substring(2, 2);
+			S = digits.Substring(4, 2);
+			F = digits.Substring(6, 2);
 
-			MyTemp = H + ":" + M + ":" + S + sep + F;
-			return MyTemp;
+			return H + ":" + M + ":" + S + sep + F;
 		}
 
 		private static string CleanOffChars(string Temp)
@@ -150,15 +146,15 @@ namespace Screener
 				case ":":
 					return ((h * 108000) + (m * 1800) + (s * 30) + f);
 				case ";":
-					int tmp;
+					int frames;
 					// Drop-frame: 107892 frames per hour, 17982 per ten minutes, 1798 per other
 					// minute. Example 00:10:00;00 gives h=1, m=0, so 17982.
-					tmp = (h * 107892) + (s * 30) + f;
+					frames = (h * 107892) + (s * 30) + f;
 					// Reuses h as the tens of minutes, because the hour term was already added to
-					// tmp above.
+					// frames above.
 					h = m / 10;
 					m %= 10;
-					return (tmp + (m * 1798) + (h * 17982));
+					return (frames + (m * 1798) + (h * 17982));
 				case ".":
 					return ((h * 90000) + (m * 1500) + (s * 25) + f);
 				case ",":
@@ -166,7 +162,7 @@ namespace Screener
 				case "'":
 					// 23.976 is counted here as nominal 24 frames per second; Tc2Frames2398 is the
 					// fractional-rate variant.
-					return ((h * (86400)) + (m * 1440) + (s * 24) + f);
+					return ((h * 86400) + (m * 1440) + (s * 24) + f);
 				default:
 					return 0;
 			}
@@ -229,7 +225,7 @@ namespace Screener
 
 		public static string SubTc(string t1, string t2)
 		{
-			int i;
+			int frames;
 			if (t1.Length != 11) {
 				return t1;
 			}
@@ -238,13 +234,13 @@ namespace Screener
 			}
 			FCodeSep = t1.Substring(8, 1);
 			t2 = t2.Substring(0, 8) + FCodeSep + t2.Substring(9, 2);
-			i = Tc2Frames(t1) - Tc2Frames(t2);
+			frames = Tc2Frames(t1) - Tc2Frames(t2);
 			// Clamps at zero so a larger subtrahend gives 00:00:00 rather than a negative
 			// timecode.
-			if (i < 0) {
-				i = 0;
+			if (frames < 0) {
+				frames = 0;
 			}
-			return Frames2Tc(i);
+			return Frames2Tc(frames);
 		}
 
 		public static string Fields2Tc(int fields)
@@ -294,76 +290,76 @@ namespace Screener
 		public static string Frames2TcEx(int x, string sep)
 		{
 
-			int temp1;
-			int temp2;
-			int temp3;
+			int framesPerHour;
+			int framesPerMinute;
+			int framesPerSecond;
 			int h;
 			int m;
 			int s;
 			int f;
 
 			// Defaults are the drop-frame values, used for ";" and any unknown separator.
-			temp1 = 107892; // hour
-			temp2 = 1798;
+			framesPerHour = 107892;
+			framesPerMinute = 1798;
 
-			temp3 = 30;
+			framesPerSecond = 30;
 
 			switch (sep) {
 				case ":":
-					temp1 = 108000;
-					temp2 = 1800;
-					temp3 = 30;
+					framesPerHour = 108000;
+					framesPerMinute = 1800;
+					framesPerSecond = 30;
 					break;
 				case ".":
-					temp1 = 90000; // hour
-					temp2 = 1500;
-					temp3 = 25;
+					framesPerHour = 90000;
+					framesPerMinute = 1500;
+					framesPerSecond = 25;
 					break;
 				case ",":
-					temp1 = 86400; // hour
-					temp2 = 1440;
-					temp3 = 24;
+					framesPerHour = 86400;
+					framesPerMinute = 1440;
+					framesPerSecond = 24;
 					break;
 				case "'":
-					temp1 = 86400; // hour
-					temp2 = 1440;
-					temp3 = 24;
+					framesPerHour = 86400;
+					framesPerMinute = 1440;
+					framesPerSecond = 24;
 					break;
 			}
 
 			// -1 stands for one frame before midnight, for example 2591999 at 30 fps.
-			if (x == (-1)) {
-				x = (temp1 * 24);
+			if (x == -1) {
+				x = (framesPerHour * 24);
 				x -= 1;
 			}
 
-			h = (int)(x / temp1);
+			h = x / framesPerHour;
 			// Wraps hours into 0..23; counts of a day or more roll over.
 			while (h > 23) {
 				h -= 24;
 			}
-			x %= temp1;
+			x %= framesPerHour;
 
 			m = 0;
 			if (sep == ";") {
-				int tmp_h;
-				tmp_h = (int)(x / 17982);
+				int blockMinutes;
+				blockMinutes = x / 17982;
 				x %= 17982;
-				tmp_h *= 10;
+				blockMinutes *= 10;
 				// After whole ten-minute blocks, the first minute holds 1800 frames and each later
 				// one 1798, so it steps while more than 1799 remain.
 				while (x > 1799) {
 					m++;
-					x -= temp2;
+					x -= framesPerMinute;
 				}
-				m += tmp_h;
+				m += blockMinutes;
 			} else {
-				m = (int)(x / temp2);
-				x %= temp2;
+				m = x / framesPerMinute;
+				x %= framesPerMinute;
 			}
 
-			s = (int)(x / temp3);
-			f = (int)(x % temp3);
+			s = x / framesPerSecond;
+			f = x % framesPerSecond;
 
 			return FormatTcEx(string.Format("{0:00}", h) + string.Format("{0:00}", m) + string.Format("{0:00}", s) + string.Format("{0:00}", f), sep);
 
@@ -376,13 +372,13 @@ namespace Screener
 			int m;
 			int s;
 			int f;
-			float i;
+			float remainder;
 
-			i = x;
-			// 4143052.8 is 24 hours of 23.976 frames; i is reduced to one day, but h uses the
-			// unreduced x and its own loop.
-			while (i >= 4143052.8f) {
-				i -= 4143052.8f;
+			remainder = x;
+			// 4143052.8 is 48 hours of 23.976 frames; remainder is reduced below that, but h uses
+			// the unreduced x and its own loop.
+			while (remainder >= 4143052.8f) {
+				remainder -= 4143052.8f;
 			}
 			h = (int)(x / 86313.69f);
 			while (h > 23) {
@@ -391,11 +387,11 @@ namespace Screener
 
 			// 23.976 drops no frames: minutes and seconds are whole spans of 1438.56 and 23.976
 			// frames, as Tc2Frames2398 counts them.
-			i = i % 86313.69f;
-			m = (int)(i / 1438.56f);
-			i = i % 1438.56f;
-			s = (int)(i / 23.976f);
-			f = (int)(i % 23.976f);
+			remainder = remainder % 86313.69f;
+			m = (int)(remainder / 1438.56f);
+			remainder = remainder % 1438.56f;
+			s = (int)(remainder / 23.976f);
+			f = (int)(remainder % 23.976f);
 
 			// Formats with FCodeSep, then forces the "'" separator.
 			return FixSep(FormatTc(string.Format("{0:00}", h) + string.Format("{0:00}", m) + string.Format("{0:00}", s) + string.Format("{0:00}", f)), 23);
@@ -426,18 +422,18 @@ namespace Screener
 				sep = ";";
 			}
 			FCodeSep = sep;
-			string x = "00:00:00:00";
+			string tc;
 			// Frames are truncated, so a partial frame at the end is dropped.
 			float ms_frame = 1000 / fps;
 			int frames = (int)(ms / ms_frame);
 			if (fps > 30)
 			{
-				x = Fields2Tc(frames);
+				tc = Fields2Tc(frames);
 			}
 			else {
-				x = Frames2Tc(frames);
+				tc = Frames2Tc(frames);
 			}
-			return x;
+			return tc;
 		}
 
 		public static float Frames2Seconds(int x)
