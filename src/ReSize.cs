@@ -37,7 +37,7 @@ namespace Screener
                 Control myControl = null;
                 foreach (Control control in myForm.Controls)
                 {
-                    myControl = (Control)control;
+                    myControl = control;
                     IntPtr hwnd = myControl.Handle;
                     ResizeControl(hwnd, myControl);
                     if (myControl.HasChildren)
@@ -74,25 +74,25 @@ namespace Screener
         /// </summary>
         public bool SetMainSizeNew(int h, int w)
         {
-            bool Setting = false;
+            bool clamped = false;
             CurrentWindowWidth = w;
             CurrentWindowHeight = h;
             // this will force resize back to Original size
             if (w < InitWinWidth)
             {
                 CurrentWindowWidth = InitWinWidth;
-                Setting = true;
+                clamped = true;
             }
             if (h < InitWinHeight)
             {
                 CurrentWindowHeight = InitWinHeight;
-                Setting = true;
+                clamped = true;
             }
             // The ratios are relative to the initial size. For example, 1000 / 800 gives 1.25. If
             // InitWinWidth is still 0, the float division gives infinity instead of throwing.
             hRatio = (float)CurrentWindowWidth / (float)InitWinWidth;
             vRatio = (float)CurrentWindowHeight / (float)InitWinHeight;
-            return Setting;
+            return clamped;
         }
 
         /// <summary>
@@ -101,7 +101,7 @@ namespace Screener
         /// </summary>
         public void AddControl(Control me, int type) 
         {
-            //  Store the following items in the MyControls List 
+            //  Store the following items in MyList 
             //Control Type - 0=Nothing, 1=Anchor Left, 2=Anchor Right, 3=Anchor Top Left, 4=Nothing and Different aspect then controls original state
 
             // height|width|x|y|type|name of control pasted together as a string

@@ -256,26 +256,26 @@ namespace Screener
       Stopwatch sw = new Stopwatch();
       sw.Start();
 
-      int x = 0;
+      int vlc_install = 0;
       string vlc_loc = @"C:\Program Files\VideoLAN\VLC\libvlc.dll";
       string vlc_exe = "";
       // The 64-bit install is probed first, then the 32-bit one; the matching player build is
       // copied to the fixed name that process checks and the final kill look for.
       if (File.Exists(vlc_loc))
       {
-        x = 1;
+        vlc_install = 1;
         vlc_exe = "LibVlcPlayer64.exe";
       }
-      if (x == 0)
+      if (vlc_install == 0)
       {
         vlc_loc = @"C:\Program Files (x86)\VideoLAN\VLC\libvlc.dll";
         if (File.Exists(vlc_loc))
         {
-          x = 2;
+          vlc_install = 2;
           vlc_exe = "LibVlcPlayer.exe";
         }
       }
-      if (x == 0)
+      if (vlc_install == 0)
       {
         LibVlcInit = false;
         return;
@@ -301,7 +301,7 @@ namespace Screener
       Thread.Sleep(300);
       // Polls up to 100 times at 100 ms, so about ten seconds plus the first 300 ms, for the
       // process to appear.
-      for (int x2 = 0; x2 < 100; x2++)
+      for (int tries = 0; tries < 100; tries++)
       {
         Thread.Sleep(100);
         if (Misc.IsProcRunning(LibVlcExe))
@@ -321,7 +321,7 @@ namespace Screener
 
       // The constructor connects at once and throws if the player is not yet listening, so the
       // connect is tried every 100 ms for about ten seconds, as the poll above.
-      for (int x2 = 0; x2 < 100; x2++)
+      for (int tries = 0; tries < 100; tries++)
       {
         try
         {
@@ -362,7 +362,7 @@ namespace Screener
     public static void VlcRecieveThread()
     {
       string vlc_reply = "";
-      string str = "";
+      string ltc = "";
       string pcs = "";
       string duration = "";
 
@@ -401,14 +401,14 @@ namespace Screener
           continue;
         }
         // check for current TC
-        str = Misc.ParseXmlTag("<LTC>", vlc_reply);
-        if (!string.IsNullOrEmpty(str))
+        ltc = Misc.ParseXmlTag("<LTC>", vlc_reply);
+        if (!string.IsNullOrEmpty(ltc))
         {
           // Only full "HH:MM:SS:FF" timecodes of 11 characters are used; the player's timecode is
           // offset by the clip's start timecode.
-          if (str.Length == 11)
+          if (ltc.Length == 11)
           {
-            CurrentTC = TcMath.AddTc(str, StartTc);
+            CurrentTC = TcMath.AddTc(ltc, StartTc);
             Misc.SetText(Misc.gParent.CurrentTc, CurrentTC);
           }
         }
@@ -548,7 +548,7 @@ namespace Screener
 
       // DlChan is -1 when no output was found.
       string Dlstr = "<DlChan>" + BMOutput.ToString() + "</DlChan>";
-      LibVlcSendCmd("<Load>" + ClipName + "</Load>" + vstr + Dlstr + "");
+      LibVlcSendCmd("<Load>" + ClipName + "</Load>" + vstr + Dlstr);
 
       // Waits 400 ms after the load command before the clip counts as loaded and the subclip and
       // scrub controls are enabled.
