@@ -2241,7 +2241,7 @@ namespace Screener
                 return false;
             }
 
-            bool reSult = Misc.ProcRecSize(MyChan, Misc.gRecording[MyChan], CurDur);
+            bool result = Misc.ProcRecSize(MyChan, Misc.gRecording[MyChan], CurDur);
 
             string curstat = "E/E";
             if (stat == CMuxToolStatus.CMuxToolStatus_Running)
@@ -2250,7 +2250,7 @@ namespace Screener
             }
 
             Misc.SetText(Status, curstat);
-            return reSult;
+            return result;
         }
 
         private void SetRecProperties()
