@@ -539,26 +539,14 @@ namespace Screener
         }
         private static _BMDDisplayMode GetSettingsBmdDisplayMode(XElement settings, string Section)
         {
-            _BMDDisplayMode mode;
             try
             {
-                string modeName = settings.Element(Section).Value;
-                if (modeName == _BMDDisplayMode.bmdModeHD1080i5994.ToString()) mode = _BMDDisplayMode.bmdModeHD1080i5994;
-                else if (modeName == _BMDDisplayMode.bmdModeHD720p5994.ToString()) mode = _BMDDisplayMode.bmdModeHD720p5994;
-                else if (modeName == _BMDDisplayMode.bmdModeHD1080i50.ToString()) mode = _BMDDisplayMode.bmdModeHD1080i50;
-                else if (modeName == _BMDDisplayMode.bmdModeHD720p50.ToString()) mode = _BMDDisplayMode.bmdModeHD720p50;
-                else if (modeName == _BMDDisplayMode.bmdModeHD1080p2997.ToString()) mode = _BMDDisplayMode.bmdModeHD1080p2997;
-                else if (modeName == _BMDDisplayMode.bmdModeHD1080p25.ToString()) mode = _BMDDisplayMode.bmdModeHD1080p25;
-                else if (modeName == _BMDDisplayMode.bmdModeHD1080p2398.ToString()) mode = _BMDDisplayMode.bmdModeHD1080p2398;
-                else if (modeName == _BMDDisplayMode.bmdModeHD1080p5994.ToString()) mode = _BMDDisplayMode.bmdModeHD1080p5994;
-                else if (modeName == _BMDDisplayMode.bmdModeHD1080p50.ToString()) mode = _BMDDisplayMode.bmdModeHD1080p50;
-                else return _BMDDisplayMode.bmdModeHD1080i5994;
+                return ParseBmdDisplayMode(settings.Element(Section).Value);
             }
             catch
             {
                 return _BMDDisplayMode.bmdModeHD1080i5994;
             }
-            return mode;
         }
         private static _BMDDisplayMode ParseBmdDisplayMode(string modeName)
         {
